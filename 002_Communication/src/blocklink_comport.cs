@@ -1,0 +1,136 @@
+using System;
+using System.IO.Ports;
+using System.Text;
+
+namespace Communication
+{
+    /// <summary>
+    /// Collects serial bytes into one frame and raises AllDataReceivedEvent only once the frame has
+    /// a known start byte, a complete length and the CR LF trailer.
+    /// </summary>
+    public class Blocklink_Comport
+    {
+        public event RxCompleted AllDataReceivedEvent;
+
+        public int baudRate;
+        private string dataIN = "";
+        public int dataBits;
+        public string comPortNum = "";
+        public SerialPort comPort = new SerialPort();
+        public StopBits stopBits;
+        public Parity parityBits;
+
+        private readonly object _rxLock = new object();
+
+        public Blocklink_Comport(){
+            this.comPort.DataReceived += new SerialDataReceivedEventHandler(DataReceivedHandler);
+        }
+
+        public bool Open_comPort()
+        {
+            if (this.comPort.IsOpen)
+            {
+                return true;
+            }
+
+            if (this.comPortNum.Length < 4)
+            {
+                return false;
+            }
+
+            this.comPort.PortName = this.comPortNum;
+            this.comPort.BaudRate = this.baudRate;
+            this.comPort.DataBits = this.dataBits;
+            this.comPort.StopBits = this.stopBits;
+            this.comPort.Parity = this.parityBits;
+            // Code page 28591 maps each byte 0x00 to 0xFF to the char of the same value, so binary
+            // bytes such as 0xAB survive the trip into the string and back.
+            this.comPort.Encoding = Encoding.GetEncoding(28591);
+
+            try
+            {
+                this.comPort.Open();
+            }
+            catch (Exception)
+            {
+                this.Close_comPort();
+            }
+
+            return this.comPort.IsOpen;
+        }
+
+
+        public void Close_comPort()
+        {
+            // Clearing the name makes a later Open_comPort return false until a port name is set
+            // again.
+            this.comPortNum = "";
+
+            if (this.comPort.IsOpen)
+            {
+                this.comPort.Close();
+            }
+            // The port is disposed here even after a failed open, so this instance cannot be
+            // reopened.
+            this.comPort.Dispose();
+        }
+
+        public void DataReceivedHandler(object sender, SerialDataReceivedEventArgs e)
+        {
+            try
+            {
+                string indata = ((SerialPort)sender).ReadExisting();
+                // Chunks are appended before the lock, so a frame may arrive across several
+                // DataReceived calls.
+                this.dataIN += indata;
+
+                lock (this._rxLock)
+                {
+
+                    if (this.dataIN.Length < 1)
+                    {
+                        return;
+                    }
+
+                    // Only the first start byte is checked; a buffer starting with anything else
+                    // is dropped whole instead of being searched for a later start.
+                    if (this.dataIN[0] != BlocklinkDefines.REQUEST_ID_1 &&
+                        this.dataIN[0] != BlocklinkDefines.RESPONSE_ID_1)
+                    {
+                        this.dataIN = "";
+                        return;
+                    }
+
+                    if (this.dataIN.Length < 6)
+                    {
+                        return;
+                    }
+
+                    // Expected total is the 5 header bytes before the count, the count byte value,
+                    // plus 3 for checksum, CR and LF; a count of 2 needs 10 chars.
+                    if (this.dataIN.Length < 5 + this.dataIN[5] + 3)
+                    {
+                        return;
+                    }
+
+                    // A buffer of full length that does not end in CR LF is discarded, not kept
+                    // for more bytes.
+                    if (this.dataIN[this.dataIN.Length - 1] != BlocklinkDefines.STOP_ID_2 ||
+                        this.dataIN[this.dataIN.Length - 2] != BlocklinkDefines.STOP_ID_1)
+                    {
+                        this.dataIN = "";
+                        return;
+                    }
+                    // Throws if no handler is attached; the catch below then swallows it and the
+                    // buffer is not cleared.
+                    this.AllDataReceivedEvent(this.dataIN);
+                    this.dataIN = "";
+                }
+            }
+            catch
+            {
+                return;
+            }
+        }
+    }
+}
