@@ -6,6 +6,11 @@ using System.Linq;
 namespace Communication
 {
     /// <summary>
+    /// Raised with each decoded response frame.
+    /// </summary>
+    public delegate void RxDecoded(Blocklink_Master.DataDecoder data);
+
+    /// <summary>
     /// Master controller for Blocklink serial communication
     /// Handles device communication, parameter exchange, and data decoding
     /// </summary>

@@ -5,6 +5,11 @@ using System.Text;
 namespace Communication
 {
     /// <summary>
+    /// Raised with one complete frame, from header through CR LF, one char per byte.
+    /// </summary>
+    public delegate void RxCompleted(string dataIN);
+
+    /// <summary>
     /// Collects serial bytes into one frame and raises AllDataReceivedEvent only once the frame has
     /// a known start byte, a complete length and the CR LF trailer.
     /// </summary>
@@ -106,9 +111,9 @@ namespace Communication
                         return;
                     }
 
-                    // Expected total is the 5 header bytes before the count, the count byte value,
-                    // plus 3 for checksum, CR and LF; a count of 2 needs 10 chars.
-                    if (this.dataIN.Length < 5 + this.dataIN[5] + 3)
+                    // Expected total is the 6 header bytes including the count, the count byte
+                    // value, plus 3 for checksum, CR and LF; a count of 2 needs 11 chars.
+                    if (this.dataIN.Length < 6 + this.dataIN[5] + 3)
                     {
                         return;
                     }
