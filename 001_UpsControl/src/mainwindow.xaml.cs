@@ -5,6 +5,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Threading;
+using PasswordWindow;
 using UpsControl.Communication;
 
 namespace UpsControl;

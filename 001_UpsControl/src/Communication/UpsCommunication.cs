@@ -5,6 +5,11 @@ using UpsControl.Communication.BlockLink;
 
 namespace UpsControl.Communication
 {
+    /// <summary>
+    /// Raised after each received frame has been stored in ReceiveFromDevice.
+    /// </summary>
+    public delegate void NewDataEvent(string text);
+
     public partial class UpsCommunication
     {
         /// <summary>

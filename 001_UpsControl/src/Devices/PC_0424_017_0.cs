@@ -43,7 +43,7 @@ namespace UpsControl.Devices
                 startedPrepare = true;
                 TxPrepare.ChargerShutdown_PC04();
             }
-            if (RxToVisuAllocation.ReceiveFromDevice.uCharger.intVal < 500)
+            if (ReceiveFromDevice.uCharger.intVal < 500)
             {
                 // Cleared so that a later update sequence sends the shutdown again.
                 startedPrepare = false;

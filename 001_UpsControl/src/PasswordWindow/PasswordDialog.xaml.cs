@@ -14,6 +14,11 @@ namespace PasswordWindow
             UpdateNewLanguage();
       }
 
+        public PasswordDialog(Window owner) : this()
+        {
+            Owner = owner;
+        }
+
         public void UpdateNewLanguage()
         {
             // Reads the active language entry, so the dialog text matches the language chosen at

@@ -7,6 +7,11 @@ using System.Runtime.CompilerServices;
 
 namespace UpsControl.Communication.BlockLink
 {
+    /// <summary>
+    /// Raised with each decoded response frame.
+    /// </summary>
+    public delegate void RxDecoded(Blocklink_Master.DataDecoder data);
+
     public class Blocklink_Master
     {
         public int tx;
