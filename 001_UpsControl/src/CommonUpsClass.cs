@@ -15,7 +15,7 @@ namespace UpsControl
 
         /// <summary>
         /// rxVal is in tenths of a degree, so 235 becomes 23.5. Zero returns an empty string, so a
-        /// missing reading shows nothing. With bit 0x8000 set, the whole uint is bitwise
+        /// missing reading shows nothing. With bit 0x8000 set, the 16 bit reading is bitwise
         /// complemented before scaling, and the flag tells the converter the value was inverted.
         /// </summary>
         public static string TemperaturConverter(uint rxVal, string deviceTemperatureUnit)
@@ -29,7 +29,7 @@ namespace UpsControl
 
             if ((rxVal & 0x8000) != 0)
             {
-                rxVal = ~rxVal;
+                rxVal = ~rxVal & 0xFFFF;
                 tempVal_inverted = true;
             }
             return AppData.TemperaturToCelsiusOrFahrenheit((double)rxVal / 10, deviceTemperatureUnit, tempVal_inverted);
@@ -110,7 +110,7 @@ namespace UpsControl
         /// h. Example: 65535 becomes 6553 h, which is 39w (6552 h) plus 1h, giving "39w 1h ". Every
         /// result ends with a space, and zero gives "0h ".
         /// </summary>
-        public static string OperatingTimeDecoder(ushort hours)
+        public static string OperatingTimeDecoder(uint hours)
         {
             string res = string.Empty;
             UInt16 years, weeks;
@@ -339,7 +339,7 @@ namespace UpsControl
             // are reported.
             if (ReceiveFromDevice.operatingHours[0].intVal > 0)
       {
-        string temp = OperatingTimeDecoder((ushort)ReceiveFromDevice.operatingHours[0].intVal);
+        string temp = OperatingTimeDecoder(ReceiveFromDevice.operatingHours[0].intVal);
         if (!string.IsNullOrEmpty(temp))
         {
           VisuBuffer.masterDeviceDetailsLabel += "\n" + AppData.languageItem[Config.langaugeActive].operatingTime + ":";
@@ -517,7 +517,7 @@ namespace UpsControl
           else
           {
             VisuBuffer.slaveDeviceDetailsLabel[i] += AppData.languageItem[Config.langaugeActive].operatingTime + ":";
-            VisuBuffer.slaveDeviceDetailsValues[i] += CommonUpsClass.OperatingTimeDecoder((ushort)ReceiveFromDevice.operatingHours[i].intVal);
+            VisuBuffer.slaveDeviceDetailsValues[i] += CommonUpsClass.OperatingTimeDecoder(ReceiveFromDevice.operatingHours[i].intVal);
           }
         }
 

@@ -273,10 +273,19 @@ namespace UpsControl
 
         /// <summary>
         /// Starts at bitOffset (1), so event 0 never gets a checkbox and its bit is never set from
-        /// this page.
+        /// this page. The previous device's event rows are removed and their names released first.
         /// </summary>
         public void CreateNewParameterFields()
         {
+            foreach( FrameworkElement item in Page.Children.OfType<FrameworkElement>().Where( c => c.Name.StartsWith( "checkbox" ) ).ToList() )
+            {
+                if( Page.FindName( item.Name ) != null )
+                {
+                    Page.UnregisterName( item.Name );
+                }
+                Page.Children.Remove( item );
+            }
+
             for( int i = bitOffset; i < VisuBuffer.signalEvents.Count; i++ )
             {
                 Init_object( i );

@@ -173,6 +173,7 @@ namespace UpsControl.Devices
             statusImage.over_current_onlyMaster = Path.Combine(Config.imagesPath, devicePath, "status", "over_current_mode_no_charging.gif");
             statusImage.over_current = Path.Combine(Config.imagesPath, devicePath, "status", "over_current_mode.gif");
             statusImage.buffer_mode = Path.Combine(Config.imagesPath, devicePath, "status", "buffer_mode.gif");
+            statusImage.buffer_onlyMaster = statusImage.buffer_mode;
             statusImage.noOperation = Path.Combine(Config.imagesPath, devicePath, "status", "off_operation.gif");
             // Hiccup uses the same image as overcurrent.
             statusImage.hiccup_only_master = Path.Combine(Config.imagesPath, devicePath, "status", "over_current_mode.gif");
@@ -204,6 +205,7 @@ namespace UpsControl.Devices
         {
             var potiFolder = @"poti";
             // --- Poti init 
+            potiImages.Clear();
             potiImages.Add(Path.Combine(Config.imagesPath, devicePath, potiFolder, "10.png"));
             potiImages.Add(Path.Combine(Config.imagesPath, devicePath, potiFolder, "9.png"));
             potiImages.Add(Path.Combine(Config.imagesPath, devicePath, potiFolder, "1.png"));
@@ -1461,9 +1463,8 @@ namespace UpsControl.Devices
         protected virtual void InitChargeCurrent()
         {
             List<string> limitList = new List<string>();
-            // Double steps of 0.2 build up rounding error. "F1" formatting keeps the labels clean,
-            // and the bound 5.2 keeps the last intended step in the list.
-            for (double i = 0.2; i <= 5.2; i += 0.2)
+            // Decimal steps of 0.2 are exact, so 5.2 is the last entry.
+            for (decimal i = 0.2M; i <= 5.2M; i += 0.2M)
                 limitList.Add(i.ToString("F1") + "A"); ;
 
             //--- Set_CHARGE_CURRENT
@@ -1663,7 +1664,7 @@ namespace UpsControl.Devices
 			// Also true while the IPC is only idle, not only in buffer mode.
 			Config.pcShutdownActive = eventMessage.IpcShutdownIdleMode || eventMessage.BufferMode;
 
-			if ((eventMessage.OutputIsOff && val == 32) || VisuBuffer.offlineMode)
+			if ((eventMessage.OutputIsOff && val == 128) || VisuBuffer.offlineMode)
 			{
 				if (eventMessage.eventValue <= 0 || (!eventMessage.NetMode && !eventMessage.BufferMode) || VisuBuffer.offlineMode)
 				{

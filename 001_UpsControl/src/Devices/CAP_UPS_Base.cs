@@ -230,11 +230,12 @@ namespace UpsControl.Devices
 
 		/// <summary>
 		/// Exactly six positions are loaded, and PotiDecoder indexes into this list. The list is
-		/// static and never cleared here, so a repeated call appends another six entries.
+		/// static, so it is cleared first and a repeated call loads the new model's six entries.
 		/// </summary>
 		protected virtual void InitPotiImages()
         {
             var potiFilePath = "poti";
+			potiImages.Clear();
 			potiImages.Add(Path.Combine(Config.imagesPath, devicePath, potiFilePath, "1.png"));
             potiImages.Add(Path.Combine(Config.imagesPath, devicePath, potiFilePath, "2.png"));
             potiImages.Add(Path.Combine(Config.imagesPath, devicePath, potiFilePath, "3.png"));
@@ -1048,9 +1049,7 @@ namespace UpsControl.Devices
 			}
 			else if (this.eventMessage.IpcShutdownActive)
 			{
-				// This replaces, rather than appends to, the message built so far, so the footer
-				// shows only the IPC tag in that case.
-				eventMessage = " [" + AppData.languageItem[Config.langaugeActive].ipcSettungsSystem_Button + "]";
+				eventMessage = eventMessage + " [" + AppData.languageItem[Config.langaugeActive].ipcSettungsSystem_Button + "]";
 			}
 			if (this.eventMessage.IpcShutdownDelayMode)
 			{

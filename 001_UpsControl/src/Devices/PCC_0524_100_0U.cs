@@ -54,9 +54,8 @@ namespace UpsControl.Devices
         protected override void InitChargeCurrent()
         {
             List<string> value = new List<string>();
-            // Double stepping can drift, so the last step may land just above 3.2 and the 3.2A
-            // entry can drop out; F1 rounds each label, e.g. 0.6000000000000001 shows as "0.6A".
-            for (double i = 0.2; i <= 3.2; i += 0.2)
+            // Decimal steps of 0.2 are exact, so 3.2A is the last entry.
+            for (decimal i = 0.2M; i <= 3.2M; i += 0.2M)
             {
                 value.Add(i.ToString("F1") + "A");
             }

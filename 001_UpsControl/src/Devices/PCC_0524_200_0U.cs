@@ -45,9 +45,9 @@ namespace UpsControl.Devices
         protected override void InitChargeCurrent()
         {
             List<string> value = new List<string>();
-            // Double steps of 0.2 can overshoot 3.2, so the top entry may be missing; F1 keeps
-            // labels at one decimal.
-            for (double i = 0.2; i <= 3.2; i += 0.2)
+            // Decimal steps of 0.2 are exact, so 3.2A is the last entry; F1 keeps labels at one
+            // decimal.
+            for (decimal i = 0.2M; i <= 3.2M; i += 0.2M)
             {
                 value.Add(i.ToString("F1") + "A");
             }

@@ -119,8 +119,8 @@ namespace UpsControl.Devices
         {
             List<string> value = new List<string>();
 
-            // Double steps of 0.2 up to 5.2 can overshoot, so the top entry may be missing.
-            for (double i = 0.2; i <= 5.2; i += 0.2)
+            // Decimal steps of 0.2 are exact, so 5.2A is the last entry.
+            for (decimal i = 0.2M; i <= 5.2M; i += 0.2M)
             {
                 value.Add(i.ToString("F1") + "A");
             }
