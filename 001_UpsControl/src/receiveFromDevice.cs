@@ -78,6 +78,7 @@ namespace UpsControl
             Array.Resize(ref temperatur, 4);
             Array.Resize(ref operatingHours, 4);
             Array.Resize(ref remainingLifeTime, 4);
+            Array.Resize(ref maxLifeTime, 4);
             Array.Resize(ref uStorage, 4);
             Array.Resize(ref relayPort, 3);
 
@@ -91,8 +92,7 @@ namespace UpsControl
             // clear.
             if (VisuBuffer.offlineMode) { return; }
 
-            // The length checks keep this safe for arrays that were never resized; maxLifeTime
-            // stays empty, so its branch is skipped.
+            // The length checks keep this safe for arrays that were never resized.
             for (int i = 0; i < 4; i++)
             {
                 if (i < id.Length) { id[i] = new RxBuffer(); }

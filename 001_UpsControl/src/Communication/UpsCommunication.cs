@@ -73,11 +73,12 @@ namespace UpsControl.Communication
         /// </summary>
         private uint nextSlaveId = 1;
 
+        /// <summary>
+        /// Only decodes; polling starts with UpsCommunicationInit, which MainWindow calls once. A
+        /// second call would subscribe twice and run every handler twice.
+        /// </summary>
         public UpsCommunication()
         {
-            // Subscribes to the timer and master events. A second call would subscribe twice and
-            // run every handler twice.
-            UpsCommunicationInit();
         }
 
         /// <summary>

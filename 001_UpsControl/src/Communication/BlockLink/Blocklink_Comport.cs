@@ -113,8 +113,8 @@ namespace UpsControl.Communication.BlockLink
                         return;
                     }
 
-                    // still waiting for the full packet
-                    if (rxBuffer.Count < (5 + rxBuffer[5] + 3))
+                    // still waiting for the full packet: 6 header bytes, payload, checksum, CR, LF
+                    if (rxBuffer.Count < (6 + rxBuffer[5] + 3))
                     {
                         return;
                     }
