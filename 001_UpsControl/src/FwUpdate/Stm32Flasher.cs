@@ -24,13 +24,16 @@ namespace UpsControl.FwUpdate
 
         public string flashFilePath = string.Empty;
 
+        // Held for the flasher's life, as the native loader keeps calling it.
+        private readonly DelegateFunctionText statusTextCallback = (string flashStatusText) => { FlashLoaderStatusText?.Invoke(flashStatusText); };
+
         /// <summary>
         /// Registers the managed callback with the native loader and forwards status text to the
         /// static event.
         /// </summary>
         public Stm32Flasher()
         {
-            CppFlashLoaderStatusText((string flashStatusText) => { FlashLoaderStatusText?.Invoke(flashStatusText); });
+            CppFlashLoaderStatusText(statusTextCallback);
             FlashLoaderStatusText += ShowNewFlashStatusMessage;
         }
 
