@@ -229,12 +229,14 @@ namespace UpsControl.Communication
             }
 
             blocklinkMaster.ClearSerialErrors();
-            if (checkComport)
+            // A port set in Config.comPort is used alone, and taken at once when it is changed;
+            // an empty setting scans the ports the system reports.
+            if (checkComport || ((Config.comPort != string.Empty) && (Config.comPort != blocklinkMaster.GetComPortName())))
             {
                 // The port is closed before the parameters change, because the port settings are
                 // applied to a closed port.
                 blocklinkMaster.CloseComport();
-                string[] com_port_list = blocklinkMaster.GetComportList();
+                string[] com_port_list = (Config.comPort != string.Empty) ? new[] { Config.comPort } : blocklinkMaster.GetComportList();
                 // With no ports present, the search is skipped and OpenComport is tried on the
                 // current settings.
                 if (com_port_list.Count() > 0)
@@ -273,6 +275,10 @@ namespace UpsControl.Communication
         /// </summary>
         private void BlockLinkTimeoutEvent(Object source, ElapsedEventArgs e)
         {
+            // A tick re-armed by a send or an answer still under way when service mode closed the
+            // link ends it here, so the link stays off while offlineMode is set.
+            if (VisuBuffer.offlineMode) { UpsCommunicationDeinit(); return; }
+
             // When the port is open, a telegram is sent and the timer is re-armed at 500 ms as the
             // answer timeout.
             if (IsComportEnable())
