@@ -89,7 +89,10 @@ namespace UpsControl
             set { _ipcShutdownService_dotNetVersion = value; IpcShutdownService_dotNetVersionEvent?.Invoke(value); }
         }
 
-        private static readonly Dictionary<string, BitmapImage> imageCache = new Dictionary<string, BitmapImage>();
+        /// <summary>
+        /// Made at the first LoadImage, so the class also loads where WPF cannot run.
+        /// </summary>
+        private static Dictionary<string, BitmapImage> imageCache;
 
         /// <summary>
         /// Loads an image file once and keeps it; an empty path or a missing or unreadable file
@@ -101,6 +104,7 @@ namespace UpsControl
             {
                 return null;
             }
+            imageCache ??= new Dictionary<string, BitmapImage>();
             if (imageCache.TryGetValue(path, out BitmapImage image))
             {
                 return image;
@@ -185,9 +189,10 @@ namespace UpsControl
 
         /// <summary>
         /// Searches the logical tree below parent for the element of that name, so controls of
-        /// pages that were never shown are found too.
+        /// pages that were never shown are found too. T is only constrained to a class: a WPF type
+        /// there would keep the whole class from loading where WPF cannot run.
         /// </summary>
-        public static T FindChild<T>(DependencyObject parent, string childName) where T : DependencyObject
+        public static T FindChild<T>(DependencyObject parent, string childName) where T : class
         {
             foreach (object child in LogicalTreeHelper.GetChildren(parent))
             {
