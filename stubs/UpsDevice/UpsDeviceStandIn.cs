@@ -20,6 +20,11 @@ namespace Stubs
         /// </summary>
         public bool splitAnswer;
 
+        /// <summary>
+        /// Number of answers sent.
+        /// </summary>
+        public int answers;
+
         private readonly string portName;
         private readonly BlocklinkIndex table = new BlocklinkIndex();
         private readonly Dictionary<uint, Dictionary<string, uint>> modules = new Dictionary<uint, Dictionary<string, uint>>();
@@ -44,6 +49,7 @@ namespace Stubs
                 { "STATE_OF_CHARGE", 100 }, { "EVENT_MESSAGE", 0x1 }, { "STATUS_MESSAGE", 0x4 },
                 { "TEMPERATURE", 235 }, { "ELAPSED_OPERATING_TIME", 1000 },
                 { "MIN_BUFFER_TIME", 5 }, { "MAX_BUFFER_TIME", 30 }, { "REMAINING_BUFFER_TIME", 30 },
+                { "ELAPSED_BUFFER_TIME", 120 }, { "REMAINING_LIFE_TIME", 80000 }, { "MAX_LIFE_TIME", 100 }, { "REMAINING_COOL_DOWN_TIME", 15 },
                 { "IPC_SHUT_DOWN_TIME", 60 }, { "IPC_DELAY_TIME", 10 }, { "IPC_IDLE_TIME", 5 },
             };
             for (uint i = 0; i < subDeviceIds.Length; i++)
@@ -71,6 +77,15 @@ namespace Stubs
         {
             this.running = false;
             this.thread.Join();
+        }
+
+        /// <summary>
+        /// The module's current value of a name (0 when it has none).
+        /// </summary>
+        public uint Value(uint module, string name)
+        {
+            this.modules[module].TryGetValue(name, out uint value);
+            return value;
         }
 
         private void Open()
@@ -153,6 +168,7 @@ namespace Stubs
                 {
                     this.port.Write(answer, 0, answer.Length);
                 }
+                this.answers++;
             }
         }
 
