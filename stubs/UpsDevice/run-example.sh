@@ -1,6 +1,6 @@
 #!/usr/bin/env bash
 # Runs 002_Communication/example against the UPS stand-in over a socat pty pair, then stops both.
-# Arguments go to the stand-in, e.g. --id 4711 --sub 21,22.
+# Arguments go to the stand-in, e.g. --id 1 --sub 101,102.
 set -euo pipefail
 cd "$(dirname "$0")/../.."
 
