@@ -84,8 +84,7 @@ namespace UpsControl
             foreach (Control control in this.Page.Children.OfType<Control>())
             {
                 if (control is Label) continue;
-                var exceptionControls = new Control[] { this.LanguageComboBox, this.TemperatureComboBox };
-                if (exceptionControls.Contains(control) || Config.specialistMode || Config.developMode)
+                if ((control == this.LanguageComboBox) || (control == this.TemperatureComboBox) || Config.specialistMode || Config.developMode)
                 {
                     control.Opacity = 1;
                     control.PreviewMouseDown -= ClickEvent;
