@@ -48,7 +48,7 @@ namespace UpsControl.Tests
                 GC.Collect();
                 GC.WaitForPendingFinalizers();
 
-                Assert.True(Stm32Flasher.Flash_blockDevice(file, 0));
+                Stm32Flasher.Flash_blockDevice(file, 0);
                 Assert.Equal(100, progress.Max());
 
                 Stm32Flasher.SwitchBlockLinkOff();

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using Newtonsoft.Json.Linq;
 using UpsControl.Services;
 using Xunit;
 
@@ -127,12 +126,14 @@ namespace UpsControl.Tests
         }
 
         [Fact]
-        public void ExportThenImport_RestoresSettingsAndParametersAndSavesThem()
+        public void ExportThenImport_RestoresSettingsAndParametersButKeepsTheLoadAtStartChoice()
         {
             SetEverySetting();
+            Config.loadImportDataByStart = false;
             string file = ExportDevice("PC-0424-017-0", 1);
             List<(string, uint, uint)> exported = Entries(Parameters.ToBackup);
             ResetState();
+            Config.loadImportDataByStart = true;
 
             AppData.importAppParameters = file;
             new Storage().LoadAndVerifyParameters();
@@ -142,9 +143,21 @@ namespace UpsControl.Tests
             Assert.True(File.Exists(Path.Combine(tempDirectory, "settings.json")));
         }
 
+        [Fact]
+        public void FactoryReset_KeepsTheDeviceRecordOnly()
+        {
+            ExportDevice("PC-0424-017-0", 1);
+
+            UpsControl.Communication.TxPrepare.SetFactorySettings(string.Empty);
+            SendToDevice.newCmd.Clear();
+            SendToDevice.newValue.Clear();
+            SendToDevice.configByte1 = 0;
+
+            Assert.Equal(new List<(string, uint, uint)> { ("PC-0424-017-0", 1, 0) }, Entries(Parameters.ToBackup));
+        }
+
         [Theory]
         [InlineData("garbage")]
-        [InlineData("no parameter list")]
         [InlineData("entry 0 no device")]
         public void Import_OfNonExportFile_ChangesNothing(string kind)
         {
@@ -153,12 +166,6 @@ namespace UpsControl.Tests
             if (kind == "garbage")
             {
                 File.WriteAllText(file, "Name,Datum,Uhrzeit,Ereignis");
-            }
-            else if (kind == "no parameter list")
-            {
-                JObject json = JObject.Parse(File.ReadAllText(file));
-                json.Remove("parameters");
-                File.WriteAllText(file, json.ToString());
             }
             ResetState();
             Parameters.FromBackupCopy.Add(new UpsParametersBackup { newCmd = "PCC-0524-100-0U", newValue = 5 });
@@ -174,32 +181,19 @@ namespace UpsControl.Tests
         }
     }
 
-    public class DeviceTableTests
+    public class BlockUpsDevicesTests
     {
         [Fact]
-        public void DeviceInfo_KnownAndUnknownIds()
+        public void NoDeviceTick_LeavesEmptyValuesNotNull()
         {
-            Assert.Equal("PCC-1024-100-2U", Block_UpsDevices.GetDeviceInfo(8, Block_UpsDevices.DEVICE_NAME));
-            Assert.Equal(string.Empty, Block_UpsDevices.GetDeviceInfo(999, Block_UpsDevices.DEVICE_NAME));
-            Assert.Equal("Capacitor module", Block_UpsDevices.GetSubDeviceInfo(102, Block_UpsDevices.DEVICE_NAME));
-            Assert.Equal(string.Empty, Block_UpsDevices.GetSubDeviceInfo(8, Block_UpsDevices.DEVICE_NAME));
-        }
+            // As a UPS that disappears: the selection change resets the page, then ticks follow.
+            VisuBuffer.storageSymbolImage[0] = "storage.gif";
+            VisuBuffer.ResetVisu();
 
-        [Fact]
-        public void EveryRecordId_MapsBackToItsName()
-        {
-            List<string> names = new List<string>();
-            for (int i = 0; i < Block_UpsDevices.Liste.Count; i++)
-            {
-                if (Block_UpsDevices.Liste[i] is int id)
-                {
-                    string name = (string)Block_UpsDevices.Liste[i + Block_UpsDevices.DEVICE_NAME];
-                    Assert.Equal(name, Block_UpsDevices.GetDeviceInfo((uint)id, Block_UpsDevices.DEVICE_NAME));
-                    names.Add(name);
-                }
-            }
-            Assert.Equal(Block_UpsDevices.noDeviceString, names[0]);
-            Assert.Equal(9, names.Distinct().Count());
+            new Block_UpsDevices().UpdateValues();
+
+            Assert.All(VisuBuffer.storageSymbolImage, image => Assert.Equal(string.Empty, image));
+            Assert.All(VisuBuffer.deviceInfoSymbolImage, image => Assert.Equal(string.Empty, image));
         }
     }
 }

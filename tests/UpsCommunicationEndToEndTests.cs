@@ -41,6 +41,7 @@ namespace UpsControl.Tests
             this.pair.Dispose();
             Config.comPort = string.Empty;
             Config.specialistMode = false;
+            VisuBuffer.fwUpdate_isRunning = false;
             UpsCommunication.allow_sendNewParameter = false;
             SendToDevice.newCmd.Clear();
             SendToDevice.newValue.Clear();
@@ -81,6 +82,26 @@ namespace UpsControl.Tests
             OutsideHelpersTests.WaitFor(() => string.IsNullOrEmpty(ReceiveFromDevice.id[0].textVal), 10);
             Assert.Equal(0u, ReceiveFromDevice.uin.intVal);
             this.device.Start();
+        }
+
+        [Fact]
+        public void FirmwareFlashing_KeepsTheLinkOffUntilItEnds()
+        {
+            OutsideHelpersTests.WaitFor(() => this.upsCommunication.rx > 0, 10);
+            // Silent first: an answer reaching the closed pty end would stay there, unlike on a real port.
+            this.device.Stop();
+            Thread.Sleep(300);
+
+            // As Run_fwUpdate after the device's go: flashing, and the link switched off.
+            VisuBuffer.fwUpdate_isRunning = true;
+            this.upsCommunication.UpsCommunicationDeinit();
+            Thread.Sleep(100);
+            int tx = this.upsCommunication.tx;
+            Thread.Sleep(2000);
+            Assert.Equal(tx, this.upsCommunication.tx);
+
+            VisuBuffer.fwUpdate_isRunning = false;
+            OutsideHelpersTests.WaitFor(() => this.upsCommunication.tx > tx, 5);
         }
     }
 }

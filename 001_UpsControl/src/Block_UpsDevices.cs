@@ -125,6 +125,11 @@ namespace UpsControl
             {
                 capDevice.UpdateValues();
             }
+            else
+            {
+                // ResetVisu left the image arrays null; the device classes clear them every tick.
+                CommonUpsClass.ClearPreviousValues();
+            }
 
             // Set by WindowDeviceStatus.FwUpdate; the device decides when it can be flashed.
             if (VisuBuffer.isPreparingFwUpdate && device != null &&

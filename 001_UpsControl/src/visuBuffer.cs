@@ -57,6 +57,7 @@ namespace UpsControl
             parameterGeneralPageTitleLeft.Clear();
             signalEvents.Clear();
             parameterGeneralPageTitleRight.Clear();
+            ipc.Clear();
 
             // Array.Clear keeps each array's length and sets its entries to null, so later writes
             // by index stay within bounds.

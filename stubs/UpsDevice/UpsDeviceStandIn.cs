@@ -1,5 +1,5 @@
 // Stands in for the UPS device, which these machines lack: answers BlockLink requests on a serial
-// port (one end of a socat pty pair) the way protocol.md §9 describes the device.
+// port (one end of a socat pty pair) in the app's dialect: each request answered once, in one write.
 using System;
 using System.Collections.Generic;
 using System.IO.Ports;

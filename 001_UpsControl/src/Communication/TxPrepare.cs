@@ -312,10 +312,11 @@ namespace UpsControl.Communication
             SetStoreData();
 
             // All backup lists are cleared so old parameters are not replayed onto the reset
-            // device.
+            // device; ToBackup keeps entry 0, the device record of InitBackupBuffer.
             Parameters.FromBackup.Clear();
             Parameters.FromBackupCopy.Clear();
-            Parameters.ToBackup.Clear();
+            if (Parameters.ToBackup.Count > 1)
+                Parameters.ToBackup.RemoveRange(1, Parameters.ToBackup.Count - 1);
             Config.loadImportDataByStart = false;
             AppData.saveNewParameters = AppData.systemStarted;// true after ups finished booting, ipc available if mode was changed to "1"
         }

@@ -99,8 +99,9 @@ namespace UpsControl.Communication
         /// </summary>
         public void UpsCommunicationStatus()
         {
-            // In offline mode the counter is left as it is and the timer is never restarted.
-            if (VisuBuffer.offlineMode) return;
+            // In offline mode and while the firmware is flashed the counter is left as it is and
+            // the timer is never restarted.
+            if (VisuBuffer.offlineMode || FwUpdateFlashing) return;
 
             if (blockLinkTimeout.Enabled == false)
                 communicationError++;
@@ -171,6 +172,11 @@ namespace UpsControl.Communication
             blockLinkTimeout.Enabled = true;
             blocklinkMaster.NewDataReceivedEvent += UpdateVisu;
         }
+
+        /// <summary>
+        /// From the device's go until Run_fwUpdate ends, the native loader holds the COM port.
+        /// </summary>
+        private static bool FwUpdateFlashing => VisuBuffer.fwUpdate_isRunning && !VisuBuffer.isPreparingFwUpdate;
 
         public bool BlockLinkEnabled()
         {
@@ -276,9 +282,9 @@ namespace UpsControl.Communication
         /// </summary>
         private void BlockLinkTimeoutEvent(Object source, ElapsedEventArgs e)
         {
-            // A tick re-armed by a send or an answer still under way when service mode closed the
-            // link ends it here, so the link stays off while offlineMode is set.
-            if (VisuBuffer.offlineMode) { UpsCommunicationDeinit(); return; }
+            // A tick re-armed by a send or an answer still under way when service mode or the
+            // firmware update closed the link ends it here, so the link stays off meanwhile.
+            if (VisuBuffer.offlineMode || FwUpdateFlashing) { UpsCommunicationDeinit(); return; }
 
             // When the port is open, a telegram is sent and the timer is re-armed at 500 ms as the
             // answer timeout.

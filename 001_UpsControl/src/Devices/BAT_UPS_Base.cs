@@ -268,7 +268,7 @@ namespace UpsControl.Devices
 				temp = AppData.SetBit(ReceiveFromDevice.controlMessage.intVal, VisuBuffer.overloadCheckBox[pos - 1].eventNm, VisuBuffer.overloadCheckBox[pos - 1].isChecked);
 				ReceiveFromDevice.controlMessage.intVal = temp;
 
-				return false;
+				return true;
             }
             else if (VisuBuffer.overloadCheckBox[pos].eventNm == 101)
             {
@@ -283,6 +283,7 @@ namespace UpsControl.Devices
 					temp = AppData.SetBit(temp, VisuBuffer.overloadCheckBox[1].eventNm, VisuBuffer.overloadCheckBox[1].isChecked);
 
 					ReceiveFromDevice.controlMessage.intVal = temp;
+					return true;
 				}
 
                 return false;

@@ -283,7 +283,7 @@ namespace UpsControl.Devices
                 // Hiccup has no bit of its own. It is stored as the inverse of the fuse-mode bit.
                 tmpVal = AppData.SetBit(ReceiveFromDevice.controlMessage.intVal, VisuBuffer.overloadCheckBox[pos - 1].eventNm, VisuBuffer.overloadCheckBox[pos - 1].isChecked);
                 ReceiveFromDevice.controlMessage.intVal = tmpVal;
-                return false;
+                return true;
             }
             else if (VisuBuffer.overloadCheckBox[pos].eventNm == (int)OverloadDummyBits.overcurrent)
             {
@@ -296,6 +296,7 @@ namespace UpsControl.Devices
                     VisuBuffer.overloadCheckBox[1].isChecked = false;
                     tmpVal = AppData.SetBit(tmpVal, VisuBuffer.overloadCheckBox[1].eventNm, VisuBuffer.overloadCheckBox[1].isChecked);
                     ReceiveFromDevice.controlMessage.intVal = tmpVal;
+                    return true;
                 }
 
                 return false;

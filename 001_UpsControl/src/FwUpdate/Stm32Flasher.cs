@@ -88,7 +88,7 @@ namespace UpsControl.FwUpdate
 
         /// <summary>
         /// async void: exceptions after the first await are not observable by the caller. Up to 3
-        /// attempts; a missing file returns before anything is changed.
+        /// attempts; a missing file only ends the update display that the click started.
         /// </summary>
         public async void Run_fwUpdate(string filepath)
         {
@@ -99,6 +99,7 @@ namespace UpsControl.FwUpdate
 
             if (File.Exists(flashFilePath) == false)
             {
+                VisuBuffer.fwUpdate_isRunning = false;
                 return;
             }
 

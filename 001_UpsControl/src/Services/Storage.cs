@@ -82,6 +82,8 @@ namespace UpsControl.Services
                 return;
             }
 
+            // Loading the imported set at start is this PC's choice, not the file's.
+            settings.loadImportDataByStart = Config.loadImportDataByStart;
             Apply(settings);
             SaveParameters();
         }
