@@ -16,6 +16,33 @@ namespace UpsControl.Tests
         }
 
         [Fact]
+        public void CalcDeviceStorageValue_NetMode_ShowsEachChangeOnlyAfterTenReadings()
+        {
+            ReceiveFromDevice.Buffer_Init();
+            try
+            {
+                // 2400 of 2700 = 88.9 %, then 2500 of 2700 = 92.6 %.
+                ReceiveFromDevice.parameter.uCharger.intVal = 2700;
+                ReceiveFromDevice.uCharger.intVal = 2400;
+                string shown = null;
+                for (int i = 0; i < 10; i++)
+                {
+                    shown = CommonUpsClass.CalcDeviceStorageValue_NetMode();
+                }
+                Assert.Equal("\n89%", shown);
+
+                ReceiveFromDevice.uCharger.intVal = 2500;
+                Assert.Equal("\n89%", CommonUpsClass.CalcDeviceStorageValue_NetMode());
+            }
+            finally
+            {
+                CommonUpsClass.ladeProzentGanz_old = 0;
+                CommonUpsClass.wrongValue_count = 0;
+                ReceiveFromDevice.ClearData();
+            }
+        }
+
+        [Fact]
         public void LoadDeviceDetails_ShowsOperatingTimesAbove6553Hours()
         {
             if (AppData.languageItem.Count == 0)

@@ -612,7 +612,7 @@ namespace UpsControl
             // A new value is shown only after the counter reaches 10. Until then the previous
             // value is returned. Example: shown 90, counter 0, and readings of 95 return 90 nine
             // times, then 95 on the tenth call. Each matching reading lowers the counter by one,
-            // so mixed readings take longer to switch.
+            // so mixed readings take longer to switch; a switch starts the count again.
             if(ladeProzentGanz_old != tempVal)
             {
                 if((++wrongValue_count)  < 10)
@@ -621,9 +621,7 @@ namespace UpsControl
                 }
                 else
                 {
-                    // The counter is held at 10, so after a switch one matching reading brings it
-                    // back below 10 and the next change is delayed again.
-                    wrongValue_count = 10;
+                    wrongValue_count = 0;
                     ladeProzentGanz_old = tempVal;
                 }
             }

@@ -59,10 +59,10 @@ namespace UpsControl
         }
 
         /// <summary>
-        /// Swallows mouse presses before they reach the control, so a control can stay enabled and
-        /// readable but not clickable.
+        /// Swallows mouse presses and keys before they reach the control, so a control can stay
+        /// enabled and readable but not changeable.
         /// </summary>
-        private void ClickEvent(object sender, MouseButtonEventArgs e)
+        private void ClickEvent(object sender, RoutedEventArgs e)
         {
             e.Handled = true;
         }
@@ -90,13 +90,16 @@ namespace UpsControl
                     // Removing before adding keeps at most one ClickEvent handler, however often
                     // this method runs.
                     control.PreviewMouseDown -= ClickEvent;
+                    control.PreviewKeyDown -= ClickEvent;
                 }
                 else
                 {
                     control.IsEnabled = true;
                     control.Opacity = 0.3; // optisch ausgrauen
                     control.PreviewMouseDown -= ClickEvent;
+                    control.PreviewKeyDown -= ClickEvent;
                     control.PreviewMouseDown += ClickEvent;
+                    control.PreviewKeyDown += ClickEvent;
                 }
             }
 

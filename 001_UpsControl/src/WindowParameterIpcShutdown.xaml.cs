@@ -125,10 +125,10 @@ namespace UpsControl
         }
 
         /// <summary>
-        /// This handler marks mouse presses as handled, so a control attached to it looks enabled
-        /// but ignores clicks.
+        /// This handler marks mouse presses and keys as handled, so a control attached to it looks
+        /// enabled but ignores clicks and typing.
         /// </summary>
-        private void ClickEvent(object sender, MouseButtonEventArgs e)
+        private void ClickEvent(object sender, RoutedEventArgs e)
         {
             e.Handled = true;
         }
@@ -151,11 +151,12 @@ namespace UpsControl
                     mWindow.IsEnabled = true;
                     mWindow.Opacity = 1.0;
                     mWindow.PreviewMouseDown -= new MouseButtonEventHandler(ClickEvent);
+                    mWindow.PreviewKeyDown -= new KeyEventHandler(ClickEvent);
                 }
                 else
                 {
                     // Outside specialist or develop mode, controls stay enabled but are dimmed to
-                    // 0.3 and made click-dead. They are not disabled, which means their tooltips
+                    // 0.3 and made click- and key-dead. They are not disabled, which means their tooltips
                     // keep working.
                     mWindow.IsEnabled = true;
                     mWindow.Opacity = 0.3;
@@ -163,7 +164,9 @@ namespace UpsControl
                     // UpdateValues leave it attached only once. Removal matches on target and
                     // method, so a new delegate instance still removes the old one.
                     mWindow.PreviewMouseDown -= new MouseButtonEventHandler(ClickEvent);
+                    mWindow.PreviewKeyDown -= new KeyEventHandler(ClickEvent);
                     mWindow.PreviewMouseDown += new MouseButtonEventHandler(ClickEvent);
+                    mWindow.PreviewKeyDown += new KeyEventHandler(ClickEvent);
                 }
             }
 
@@ -226,12 +229,12 @@ namespace UpsControl
             PcFastStartCheckBox.IsChecked = VisuBuffer.pcFastStart;
 
             // Both the global shutdown trigger and the user's "shut down this PC" option must be
-            // set. Either one alone never starts the countdown.
+            // set. Either one alone never starts the countdown, and losing either cancels it.
             if ((Config.pcShutdownActive) && VisuBuffer.pcShutdown)
             {
-                // pcShutdownActive is never cleared in this class. The Tick handler is therefore
-                // attached and the timer started only once per control instance, however often
-                // UpdateValues runs while the condition holds.
+                // pcShutdownActive stays set while the condition holds, so the timer is started
+                // only once however often UpdateValues runs; removing before adding keeps one
+                // Tick handler.
                 if (!pcShutdownActive)
                 {
                     // The interval is read once, when the timer starts. It comes from
@@ -239,15 +242,23 @@ namespace UpsControl
                     // so that assignment must run before this block. For example, a device value
                     // of 120 gives a two-minute wait between the trigger and the shutdown.
                     pcShudownTimer.Interval = TimeSpan.FromSeconds(Config.pcShutdownDelay);
+                    pcShudownTimer.Tick -= PcShutdownTimerEvent;
                     pcShudownTimer.Tick += PcShutdownTimerEvent;
                     pcShudownTimer.Start();
                 }
                 pcShutdownActive = true;
             }
+            else
+            {
+                pcShudownTimer.Stop();
+                pcShutdownActive = false;
+            }
         }
 
         private void PcShutdownTimerEvent(object sender, EventArgs e)
         {
+            // One shutdown per countdown: the timer would fire again every interval.
+            pcShudownTimer.Stop();
             // In develop mode a message box stands in for the real shutdown, so the countdown can
             // be tested without turning the machine off.
             if (!Config.developMode)

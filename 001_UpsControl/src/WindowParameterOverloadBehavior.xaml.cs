@@ -110,9 +110,9 @@ namespace UpsControl
 
         }
 
-        private void ClickEvent(object sender, MouseButtonEventArgs e)
+        private void ClickEvent(object sender, RoutedEventArgs e)
         {
-            // Marking the preview event handled stops the mouse-down from reaching the checkbox,
+            // Marking the preview event handled stops the mouse-down or key from reaching the checkbox,
             // so a dimmed control never toggles.
             e.Handled = true;
         }
@@ -143,17 +143,20 @@ namespace UpsControl
                         // Unhooking the blocker restores normal clicking for a control that was
                         // dimmed on an earlier call.
                         source.PreviewMouseDown -= ClickEvent;
+                        source.PreviewKeyDown -= ClickEvent;
                     }
                     else
                     {
-                        // Controls stay enabled but are dimmed and their mouse-down is swallowed,
+                        // Controls stay enabled but are dimmed and their mouse-down and keys are swallowed,
                         // so other users see the current values without being able to change them.
                         // The handler is removed before it is added, so calling UpdateValues
                         // repeatedly attaches it only once.
                         source.IsEnabled = true;                                                                                    //  set content disable if system online
                         source.Opacity = 0.3;
                         source.PreviewMouseDown -= ClickEvent;
+                        source.PreviewKeyDown -= ClickEvent;
                         source.PreviewMouseDown += ClickEvent;
+                        source.PreviewKeyDown += ClickEvent;
                     }
                 }
             }

@@ -247,6 +247,7 @@ namespace UpsControl
                         {
                             label.Content = VisuBuffer.parameterGeneralPageLeft[j].labelText?.Invoke();
 
+                            sToolTips   =   string.Empty;
                             if( VisuBuffer.parameterGeneralPageLeft[j].toolTipsText != null )
                             {
                                 sToolTips   =   VisuBuffer.parameterGeneralPageLeft[j].toolTipsText?.Invoke();
@@ -293,9 +294,9 @@ namespace UpsControl
         }
 
         // Select
-        private void ClickEvent(object sender, MouseButtonEventArgs e)
+        private void ClickEvent(object sender, RoutedEventArgs e)
         {
-            // Swallows the click so that a dimmed control cannot be changed while it still looks
+            // Swallows the click or key so that a dimmed control cannot be changed while it still looks
             // enabled.
             e.Handled = true;
         }
@@ -328,6 +329,7 @@ namespace UpsControl
                         // Detaching before attaching keeps the handler attached at most once,
                         // however often this poll runs.
                         item.PreviewMouseDown -= ClickEvent;
+                        item.PreviewKeyDown -= ClickEvent;
                     }
                     else
                     {
@@ -337,7 +339,9 @@ namespace UpsControl
                         item.Opacity = 0.3;
 
                         item.PreviewMouseDown -= ClickEvent;
+                        item.PreviewKeyDown -= ClickEvent;
                         item.PreviewMouseDown += ClickEvent;
+                        item.PreviewKeyDown += ClickEvent;
                     }
                 }
             }

@@ -67,10 +67,10 @@ namespace UpsControl
         }
 
         /// <summary>
-        /// Swallows mouse presses before they reach the control, so a control can stay enabled and
-        /// readable but not clickable.
+        /// Swallows mouse presses and keys before they reach the control, so a control can stay
+        /// enabled and readable but not changeable.
         /// </summary>
-        private void ClickEvent(object sender, MouseButtonEventArgs e)
+        private void ClickEvent(object sender, RoutedEventArgs e)
         {
             e.Handled = true;
         }
@@ -88,12 +88,15 @@ namespace UpsControl
                 {
                     control.Opacity = 1;
                     control.PreviewMouseDown -= ClickEvent;
+                    control.PreviewKeyDown -= ClickEvent;
                 }
                 else
                 {
                     control.Opacity = 0.3; // optisch ausgrauen
                     control.PreviewMouseDown -= ClickEvent;
+                    control.PreviewKeyDown -= ClickEvent;
                     control.PreviewMouseDown += ClickEvent;
+                    control.PreviewKeyDown += ClickEvent;
                 }
             }
 

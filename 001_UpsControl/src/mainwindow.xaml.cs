@@ -86,8 +86,8 @@ public partial class MainWindow
     }
 
     /// <summary>
-    /// With denyAppClosing set, the window can never be closed. The serial link is only shut down
-    /// when the close confirmation is shown and answered with Yes, not when appCloseMessage is off.
+    /// With denyAppClosing set, the window can never be closed. The serial link is shut down when
+    /// the window closes: at once with appCloseMessage off, else after the confirmation's Yes.
     /// </summary>
     private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
     {
@@ -111,6 +111,10 @@ public partial class MainWindow
                 {
                     upsCommunication.UpsCommunicationDeinit();
                 }
+            }
+            else
+            {
+                upsCommunication.UpsCommunicationDeinit();
             }
         }
     }
@@ -318,9 +322,9 @@ public partial class MainWindow
 
     private void CommunicationTimerEvent(object sender, EventArgs e)
     {
-        // Cycles the LED index through the enum values and wraps back to greyLed; the index
-        // reaches one past the highest enum value before it wraps.
-        if ((int)Config.communicationLedNumber < Enum.GetValues(typeof(Config.LEDs)).Length)
+        // Cycles the LED index through the enum values and wraps back to greyLed after the
+        // highest one.
+        if ((int)Config.communicationLedNumber < Enum.GetValues(typeof(Config.LEDs)).Length - 1)
         {
             Config.communicationLedNumber++;
         }

@@ -124,6 +124,7 @@ namespace UpsControl
             stateOfCharge = new RxBuffer();
             constantCurrentBufferTime = new RxBuffer();
             remainingCurrentBufferTime = new RxBuffer();
+            elapsedBufferTime = new RxBuffer();
             remainingCurrentBufferTimeLong = new RxBuffer();
             remainingCoolDownTime = new RxBuffer();
             numberOfSubModules = 0;

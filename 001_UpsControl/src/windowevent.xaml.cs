@@ -244,8 +244,8 @@ namespace UpsControl
 
                 if (item is Ereignis ereignis)
                 {
-                    // Fields are joined without quoting, so a comma inside a field shifts the
-                    // columns when the file is read back.
+                    // Fields are joined without quoting; the import keeps commas in the last
+                    // field (the event text) only.
                     csv.AppendLine($"{ereignis.Name},{ereignis.Datum},{ereignis.Uhrzeit},{ereignis.Bemerkung}");
                 }
             }
@@ -295,11 +295,11 @@ namespace UpsControl
 
             Ereignisse.Clear();
 
-            // Each line is split on every comma and fields 0 to 3 are taken; a line with fewer
-            // than four fields throws, and any extra fields are ignored.
+            // Each line is split into four fields at its first three commas, so commas in the
+            // event text stay in it; a line with fewer than four fields throws.
             foreach (var line in File.ReadLines(filePath).Skip(1)) // Skip header
             {
-                var values = line.Split(',');
+                var values = line.Split(',', 4);
                 Ereignisse.Add(new Ereignis
                 {
                     Name = values[0],

@@ -632,12 +632,11 @@ namespace UpsControl
                         {
                             label.Content = VisuBuffer.parameterGeneralPageLeft[i].labelText?.Invoke();
 
+                            toolTipText = string.Empty;
                             if (VisuBuffer.parameterGeneralPageLeft[i].toolTipsText != null)
                             {
                                 toolTipText = VisuBuffer.parameterGeneralPageLeft[i].toolTipsText?.Invoke();
                             }
-                            // toolTipText is not reset between entries, so one without tooltip
-                            // text keeps the previous tooltip.
                             label.ToolTip = (toolTipText != string.Empty ? toolTipText : null);
                             continue;
                         }
@@ -891,7 +890,7 @@ namespace UpsControl
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void ClickEvent(object sender, MouseButtonEventArgs e)
+        private void ClickEvent(object sender, RoutedEventArgs e)
         {
             // Verhindere weitere Ereignisse
             e.Handled = true;
@@ -920,18 +919,21 @@ namespace UpsControl
                         child.IsEnabled = true;
                         child.Opacity = 1.0;
                         child.PreviewMouseDown -= ClickEvent;
+                        child.PreviewKeyDown -= ClickEvent;
                     }
                     else
                     {
                         // Outside the privileged modes controls stay enabled so that tooltips and
                         // values remain visible, but they are dimmed and ClickEvent swallows the
-                        // mouse press.
+                        // mouse presses and keys.
                         child.IsEnabled = true;
                         child.Opacity = 0.3;
                         // The handler is removed before it is added so repeated updates never
                         // stack more than one ClickEvent on a control.
                         child.PreviewMouseDown -= ClickEvent;
+                        child.PreviewKeyDown -= ClickEvent;
                         child.PreviewMouseDown += ClickEvent;
+                        child.PreviewKeyDown += ClickEvent;
                     }
                 }
             }

@@ -93,7 +93,7 @@ namespace Communication
         public static Calibration calibration;
         
         /// <summary>Receiver buffer for multi-frame calibration data</summary>
-        private static Calibration calibrationRx;
+        private static Calibration calibrationRx = new Calibration { val = new List<ushort>() };
         
         // Communication layers
         private readonly Blocklink_Comport hardware = new Blocklink_Comport();
@@ -335,34 +335,36 @@ namespace Communication
                 value = rxString[val.pos++];
                 value <<= 8;
                 value |= rxString[val.pos++];
-                calibration.val.Add(value);
+                calibrationRx.val.Add(value);
                 
-                // Restart on start marker or when the buffer position overflows
-                if (calibration.val[calibration.pos] == CALIBRATION_DELIMITER_HIGH || calibration.pos >= 700)
+                // Restart on start marker or when the buffer position overflows: the buffer is
+                // emptied, and the frame's word count goes on
+                if (calibrationRx.val[calibrationRx.pos] == CALIBRATION_DELIMITER_HIGH || calibrationRx.pos >= 700)
                 {
-                    calibration.pos = 0;
-                    wordCount = 0;
+                    calibrationRx.pos = 0;
+                    calibrationRx.val.Clear();
                 }
                 else
                 {
                     // Stops at once, so bytes after the end marker are left to the caller.
-                    if (calibration.val[calibration.pos] == 48059)  // End marker
+                    if (calibrationRx.val[calibrationRx.pos] == 48059)  // End marker
                     {
                         foundEndMarker = true;
                         break;
                     }
                     
-                    calibration.pos++;
+                    calibrationRx.pos++;
                 }
             }
             
-            // Restore calibration state if end marker found
+            // Hand the completed sequence (end marker last, pos = number of values) over to
+            // calibration and start a new receive list
             if (foundEndMarker)
             {
                 calibration.pos = calibrationRx.pos;
                 calibration.val = calibrationRx.val;
                 calibrationRx.pos = 0;
-                calibrationRx.val.Clear();
+                calibrationRx.val = new List<ushort>();
             }
             
             // Leaves pos on the last byte read, the same rule Save_dataByte keeps. val.data is
@@ -730,6 +732,7 @@ namespace Communication
             val.config2Val = 0;
             val.payloadsNumVal = 0;
             val.indexVal = null;
+            val.dataVal = null;
             val.indexPos = 0;
             val.crcVal = 0;
             val.stopVal = 0;

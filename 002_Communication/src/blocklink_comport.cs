@@ -84,13 +84,11 @@ namespace Communication
         {
             try
             {
-                string indata = ((SerialPort)sender).ReadExisting();
-                // Chunks are appended before the lock, so a frame may arrive across several
-                // DataReceived calls.
-                this.dataIN += indata;
-
                 lock (this._rxLock)
                 {
+                    // Read and appended under the lock, so concurrent DataReceived calls neither
+                    // lose bytes nor mix them; a frame may arrive across several calls.
+                    this.dataIN += ((SerialPort)sender).ReadExisting();
 
                     if (this.dataIN.Length < 1)
                     {
@@ -113,23 +111,25 @@ namespace Communication
 
                     // Expected total is the 6 header bytes including the count, the count byte
                     // value, plus 3 for checksum, CR and LF; a count of 2 needs 11 chars.
-                    if (this.dataIN.Length < 6 + this.dataIN[5] + 3)
+                    int frameLength = 6 + this.dataIN[5] + 3;
+                    if (this.dataIN.Length < frameLength)
                     {
                         return;
                     }
 
-                    // A buffer of full length that does not end in CR LF is discarded, not kept
-                    // for more bytes.
-                    if (this.dataIN[this.dataIN.Length - 1] != BlocklinkDefines.STOP_ID_2 ||
-                        this.dataIN[this.dataIN.Length - 2] != BlocklinkDefines.STOP_ID_1)
+                    // A frame of full length that does not end in CR LF is discarded, not kept
+                    // for more bytes. Bytes after a frame stay for the next one.
+                    if (this.dataIN[frameLength - 1] != BlocklinkDefines.STOP_ID_2 ||
+                        this.dataIN[frameLength - 2] != BlocklinkDefines.STOP_ID_1)
                     {
                         this.dataIN = "";
                         return;
                     }
-                    // Throws if no handler is attached; the catch below then swallows it and the
-                    // buffer is not cleared.
-                    this.AllDataReceivedEvent(this.dataIN);
-                    this.dataIN = "";
+                    // The frame leaves the buffer before the handler runs, so a missing or
+                    // throwing handler cannot leave it behind.
+                    string frame = this.dataIN.Substring(0, frameLength);
+                    this.dataIN = this.dataIN.Substring(frameLength);
+                    this.AllDataReceivedEvent(frame);
                 }
             }
             catch

@@ -114,14 +114,13 @@ namespace UpsControl.Communication
         {
             SendToDevice.newCmd.Add("BUFFER_MODE_THRESHOLD_VOLTAGE");
 
-            // Voltage is sent in hundredths, e.g. "21.5V" gives 2150. Convert.ToUInt16 rounds, but
-            // the (ushort) cast truncates, so the backup value can differ by one from the sent
-            // value.
+            // Voltage is sent in hundredths, e.g. "21.5V" gives 2150. Convert.ToUInt16 rounds, for
+            // the sent and the backup value alike.
             double valD = Convert.ToDouble(AppData.RemoveUnits(message));
             valD *= 100.0;
             SendToDevice.newValue.Add(Convert.ToUInt16(valD));
             SendToDevice.deviceNum = 0;
-            Set_txValue_toRxValue("BUFFER_MODE_THRESHOLD_VOLTAGE", (ushort)valD);
+            Set_txValue_toRxValue("BUFFER_MODE_THRESHOLD_VOLTAGE", Convert.ToUInt16(valD));
             SetStoreData();
         }
 
@@ -134,7 +133,7 @@ namespace UpsControl.Communication
             double valD = Convert.ToDouble(AppData.RemoveUnits(message));
             SendToDevice.newValue.Add(Convert.ToUInt16(valD));
             SendToDevice.deviceNum = 0;
-            Set_txValue_toRxValue("MAX_BUFFER_TIME", (ushort)valD);
+            Set_txValue_toRxValue("MAX_BUFFER_TIME", Convert.ToUInt16(valD));
             SetStoreData();
         }
 

@@ -375,10 +375,11 @@ namespace UpsControl.Communication
                 case StatesTelegram.getSlavesCurrentMessages:
                     Prepare_getSlavesCurrentMessages(nextSlaveId);
                     nextSlaveId++;
-                    // After the last reported sub-module, or after module 4, the cycle goes back
-                    // to current and voltage without repeating identity, and writing is allowed
-                    // from then on. With zero sub-modules, one slave step still runs for module 1.
-                    if (nextSlaveId > ReceiveFromDevice.numberOfSubModules || nextSlaveId > 4)
+                    // After the last reported sub-module, or after module 3 (the last one the
+                    // buffers hold), the cycle goes back to current and voltage without repeating
+                    // identity, and writing is allowed from then on. With zero sub-modules, one
+                    // slave step still runs for module 1.
+                    if (nextSlaveId > ReceiveFromDevice.numberOfSubModules || nextSlaveId > 3)
                     {
                         nextSlaveId = 1;
                         stateTelegram = StatesTelegram.getCurrentAndVoltageFrame;

@@ -575,9 +575,9 @@ namespace UpsControl.Devices
 
                 ledText += AppData.languageItem[Config.langaugeActive].onlyChargerMode;
 
-                // The "below 85 %" text is added here when that bit is not set, the opposite test
-                // to the net-mode branch above.
-                if (!eventMessage.BufferCapacityLess85Percent)
+                // The "below 85 %" text is added when that bit is set, as in the net-mode branch
+                // above.
+                if (eventMessage.BufferCapacityLess85Percent)
                 {
                     if (ledText != "")
                         ledText += "\n";
@@ -2003,9 +2003,9 @@ namespace UpsControl.Devices
             if (eventMessage.SaveMode || eventMessage.InputVoltageError)
             {
                 if (numberOfSubModules > 0)
-                    VisuBuffer.deviceSymbolImage = statusImage.over_current_onlyMaster;
-                else
                     VisuBuffer.deviceSymbolImage = statusImage.over_current;
+                else
+                    VisuBuffer.deviceSymbolImage = statusImage.over_current_onlyMaster;
             }
             else if (eventMessage.FuseMode || eventMessage.HiccupMode)
             {

@@ -1328,6 +1328,7 @@ namespace UpsControl.Devices
 			}
 			else if (statusMessage.ledYellow && statusMessage.charging)
 			{
+				enableLed = true;
 				text = AppData.languageItem[Config.langaugeActive].charging;
 			}
 
@@ -1604,15 +1605,15 @@ namespace UpsControl.Devices
 				}
 				else
 				{
-					// A cleared under-85% bit shows the 85% image and a set bit shows the full
+					// A cleared under-85% bit shows the full image and a set bit shows the 85%
 					// image.
 					if (!this.eventMessage.BufferCapacityLess85Percent)
 					{
-						VisuBuffer.storageSymbolImage[0] = storageImage.cap85Prozent;
+						VisuBuffer.storageSymbolImage[0] = storageImage.capVoll;
 					}
 					else
 					{
-						VisuBuffer.storageSymbolImage[0] = storageImage.capVoll;
+						VisuBuffer.storageSymbolImage[0] = storageImage.cap85Prozent;
 					}
 				}
 
@@ -1646,11 +1647,11 @@ namespace UpsControl.Devices
                 {
 					if (!this.eventMessage.BufferCapacityLess85Percent)
 					{
-						VisuBuffer.storageSymbolImage[0] = storageImage.cap85Prozent;
+						VisuBuffer.storageSymbolImage[0] = storageImage.capVoll;
 					}
 					else
 					{
-						VisuBuffer.storageSymbolImage[0] = storageImage.capVoll;
+						VisuBuffer.storageSymbolImage[0] = storageImage.cap85Prozent;
 					}
 				}
 

@@ -32,7 +32,7 @@ namespace IpcShutdownService
 
         /// <summary>
         /// An async void method runs without await, so exceptions other than HttpRequestException
-        /// are not caught here.
+        /// and the client's timeout (TaskCanceledException) are not caught here.
         /// </summary>
         public async void LoadDllVersion()
         {
@@ -64,10 +64,10 @@ namespace IpcShutdownService
                 UpsControl.AppData.ipcShutdownService_version = "Version: " + message; ;
 
             }
-            catch (HttpRequestException e)
+            catch (Exception e) when (e is HttpRequestException || e is System.Threading.Tasks.TaskCanceledException)
             {
-                // If the service cannot be reached, fixed default version texts are shown in place
-                // of real ones.
+                // If the service cannot be reached or does not answer in time, fixed default
+                // version texts are shown in place of real ones.
                 UpsControl.AppData.ipcShutdownService_dotNetVersion = "Framework-Version: .NET Framework 4.8";
                 UpsControl.AppData.ipcShutdownService_version = "Version: 1.02";
             }

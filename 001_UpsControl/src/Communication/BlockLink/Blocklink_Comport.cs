@@ -114,21 +114,22 @@ namespace UpsControl.Communication.BlockLink
                     }
 
                     // still waiting for the full packet: 6 header bytes, payload, checksum, CR, LF
-                    if (rxBuffer.Count < (6 + rxBuffer[5] + 3))
+                    int frameLength = 6 + rxBuffer[5] + 3;
+                    if (rxBuffer.Count < frameLength)
                     {
                         return;
                     }
                         
 
-                    //check STOP ID_1/ID_ 2 after complete packet
-                    if ((rxBuffer[rxBuffer.Count - 2] != 13) || (rxBuffer[rxBuffer.Count - 1] != 10))
+                    //check STOP ID_1/ID_ 2 at the end of the packet; bytes after it stay for the next one
+                    if ((rxBuffer[frameLength - 2] != 13) || (rxBuffer[frameLength - 1] != 10))
                     {
                         rxBuffer.Clear();
                         return;
                     }
 
-                    var packet = rxBuffer.ToArray();
-                    rxBuffer.Clear();
+                    var packet = rxBuffer.GetRange(0, frameLength).ToArray();
+                    rxBuffer.RemoveRange(0, frameLength);
                     AllDataReceivedEvent?.Invoke(packet);
                 }
             }

@@ -30,7 +30,7 @@ namespace UpsControl.Communication.BlockLink
         public event RxDecoded NewDataReceivedEvent;
         public bool writeCmd;
         public static DataDecoder rxDecoder;
-        private static Calibration calibrationRx;
+        private static Calibration calibrationRx = new Calibration { val = new List<ushort>() };
         public static Calibration calibration;
         private byte deviceID;
         
@@ -837,8 +837,9 @@ namespace UpsControl.Communication.BlockLink
         }
 
         /// <summary>
-        /// Collects calibration words across several frames into the shared calibration buffer.
-        /// Each call reads 16 big-endian 16-bit words, i.e. 32 bytes, after the index.
+        /// Collects calibration words across several frames into calibrationRx and hands a
+        /// complete sequence over to calibration. Each call reads 16 big-endian 16-bit words, i.e.
+        /// 32 bytes, after the index.
         /// </summary>
         public static Kennung CalibrationValues(byte[] rxString, Kennung val, byte readBytes)
         {
@@ -851,33 +852,32 @@ namespace UpsControl.Communication.BlockLink
                 tempData = rxString[val.pos++];
                 tempData <<= 8;
                 tempData |= rxString[val.pos++];
-                calibration.val.Add(tempData);
+                calibrationRx.val.Add(tempData);
                 // 0xAAAA marks the start of a calibration sequence, and buffer position 700 is the
-                // upper bound. Either one restarts the position at 0 and restarts the word count
-                // for this frame.
-                if ((calibration.val[calibration.pos] == 0xAAAA) || (calibration.pos >= 700))
+                // upper bound. Either one empties the buffer and restarts the position at 0.
+                if ((calibrationRx.val[calibrationRx.pos] == 0xAAAA) || (calibrationRx.pos >= 700))
                 {
-                    calibration.pos = 0;
-                    i = 0;
+                    calibrationRx.pos = 0;
+                    calibrationRx.val.Clear();
                 }
-                else if (calibration.val[calibration.pos] == 0xBBBB)
+                else if (calibrationRx.val[calibrationRx.pos] == 0xBBBB)
                 {
                     flag = true;
                     break;
                 }
                 else
                 {
-                    calibration.pos++;
+                    calibrationRx.pos++;
                 }
             }
-            // On completion the buffer is swapped with the calibrationRx state, and that state is
-            // reset for the next sequence.
+            // On completion the collected words (end marker last, pos = number of values) become
+            // calibration, and calibrationRx starts a new list for the next sequence.
             if (flag)
             {
                 calibration.pos = calibrationRx.pos;
                 calibration.val = calibrationRx.val;
                 calibrationRx.pos = 0;
-                calibrationRx.val.Clear();
+                calibrationRx.val = new List<ushort>();
             }
             // Stepping back one byte lets the caller's loop increment land on the byte after the
             // last word read.
@@ -1201,6 +1201,7 @@ namespace UpsControl.Communication.BlockLink
             byte[] values = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(val.frame, i => (byte)i));
 
             val.indexVal = null;
+            val.dataVal = null;
             val.startVal = val.idVal = val.config1Val = val.config2Val = val.payloadsNumVal = val.indexPos = val.crcVal = val.stopVal = (ushort)tempValue;
             val.startVal = (ushort)((values[dataPos++] << 8) | values[dataPos++]);
             val.idVal = values[dataPos++];
