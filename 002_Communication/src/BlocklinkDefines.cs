@@ -46,7 +46,7 @@ namespace Communication
         /// <summary>
         /// Header plus at most 48 payload bytes; the footer is not included in this length.
         /// </summary>
-        public const byte BLOCKLINK_MAX_FRAME_LENGTH = 6 + 48;
+        public const byte BLOCKLINK_MAX_FRAME_LENGTH = BLOCK_LINK_HEAD + 48;
         public Block_Link buffer;
 
         public BlocklinkDefines()

@@ -76,7 +76,7 @@ namespace Communication
 
             // The checksum sits three bytes from the end, before CR LF, and covers everything
             // before it, using the slave id at index 2 as its fallback.
-            return CalculateCRC(arr, (byte)( arr.Length - 3), arr[2]) == arr[arr.Length - 3];
+            return CalculateCRC(arr, (byte)(arr.Length - BlocklinkDefines.BLOCK_LINK_FOOTER), arr[BlocklinkDefines.SLAVE_ID_BYTE]) == arr[arr.Length - BlocklinkDefines.BLOCK_LINK_FOOTER];
         }
         /// <summary>
         /// Builds tx.frame from temp only when the previous exchange is marked finished, then flags
@@ -102,8 +102,8 @@ namespace Communication
  
             // Config bytes are ORed into the zeroed header and then cleared so they apply to this
             // one frame only.
-            this.transfer.buffer.tx.frame[3] |= this.transfer.buffer.temp.configByte1;
-            this.transfer.buffer.tx.frame[4] |= this.transfer.buffer.temp.configByte2;
+            this.transfer.buffer.tx.frame[BlocklinkDefines.KONFIG_BYTE_1] |= this.transfer.buffer.temp.configByte1;
+            this.transfer.buffer.tx.frame[BlocklinkDefines.KONFIG_BYTE_2] |= this.transfer.buffer.temp.configByte2;
 
             this.transfer.buffer.temp.configByte1 = 0;
             this.transfer.buffer.temp.configByte2 = 0;

@@ -34,10 +34,10 @@ namespace Communication
         public bool writeCmdEnabled;
         
         /// <summary>Parameter names to send with the next frame</summary>
-        public string[] indexText = new string[4];
+        public string[] indexText = new string[MAX_KENNUNGEN];
         
         /// <summary>Values to write for the parameters in indexText</summary>
-        public uint[] writeValue = new uint[4];
+        public uint[] writeValue = new uint[MAX_KENNUNGEN];
         
         #endregion
         
@@ -154,7 +154,7 @@ namespace Communication
         private void InitializeParameterHandlers()
         {
             // Entry 0 is a placeholder, valid handlers start at position 1
-            System.Array.Resize(ref functionPointer, 1);
+            Array.Resize(ref functionPointer, 1);
             functionPointerIndexReadCol.Add(0);
             functionPointerIndexWriteCol.Add(0);
             functionPointerIndex.Add(0);
@@ -259,7 +259,7 @@ namespace Communication
             int index = GetIndex(indexName);
             if (index > 0)
             {
-                System.Array.Resize(ref functionPointer, functionPointer.Length + 1);
+                Array.Resize(ref functionPointer, functionPointer.Length + 1);
                 functionPointer[functionPointer.Length - 1] = handler;
                 functionPointerIndex.Add((ushort)index);
                 functionPointerIndexReadCol.Add(GetIndex_readBytes(indexName));
@@ -347,7 +347,7 @@ namespace Communication
                 else
                 {
                     // Stops at once, so bytes after the end marker are left to the caller.
-                    if (calibrationRx.val[calibrationRx.pos] == 48059)  // End marker
+                    if (calibrationRx.val[calibrationRx.pos] == 0xBBBB)  // End marker
                     {
                         foundEndMarker = true;
                         break;
@@ -638,7 +638,7 @@ namespace Communication
             {
                 // In a 0xAB frame, a parameter with no write width carries no value. data 0 and an
                 // unchanged pos let FrameDecoder go straight on to the next index.
-                if (dataIN[0] == 0xAB && (byte)functionPointerIndexWriteCol[handlerPos] < 1)
+                if (dataIN[0] == BlocklinkDefines.REQUEST_ID_1 && (byte)functionPointerIndexWriteCol[handlerPos] < 1)
                 {
                     val.data = 0;
                     return val;
@@ -650,7 +650,7 @@ namespace Communication
             else
             {
                 // Unknown index: skip to the footer
-                val.pos = (ushort)(dataIN.Length - 3);
+                val.pos = (ushort)(dataIN.Length - BlocklinkDefines.BLOCK_LINK_FOOTER);
                 val.data = 0;
             }
             return val;
@@ -709,7 +709,7 @@ namespace Communication
         {
             // Must match the entry layout used by GetIndex and GetIndexName. Changing it alone
             // misaligns every lookup.
-            return 4;
+            return BlocklinkIndex.LISTE_COLS;
         }
 
         #endregion
@@ -720,10 +720,9 @@ namespace Communication
         /// </summary>
         public DataDecoder FrameDecoder(DataDecoder val)
         {
-            Kennung s;
-            s = new Kennung();
-            ushort num = 0;
-            ushort num2 = 0;
+            Kennung kennung = new Kennung();
+            ushort dataPos = 0;
+            ushort payloadEnd = 0;
 
             // Clear previous frame data
             val.startVal = 0;
@@ -738,58 +737,58 @@ namespace Communication
             val.stopVal = 0;
 
             // Convert frame string to byte array
-            byte[] array = val.frame.Select((char i) => (byte)i).ToArray();
+            byte[] values = val.frame.Select((char i) => (byte)i).ToArray();
             
             // Extract header (2 bytes start, ID, two config bytes, payload count)
-            val.startVal = array[num++];
+            val.startVal = values[dataPos++];
             val.startVal <<= 8;
-            val.startVal |= array[num++];
+            val.startVal |= values[dataPos++];
             
-            val.idVal = array[num++];            // Device ID
-            val.config1Val = array[num++];       // Configuration byte 1
-            val.config2Val = array[num++];       // Configuration byte 2
-            val.payloadsNumVal = array[num++];   // Number of index-value pairs
+            val.idVal = values[dataPos++];        // Device ID
+            val.config1Val = values[dataPos++];   // Configuration byte 1
+            val.config2Val = values[dataPos++];   // Configuration byte 2
+            val.payloadsNumVal = values[dataPos++]; // Number of index-value pairs
             
             // Parse index-value pairs
-            num2 = (ushort)(val.payloadsNumVal + num);
-            for (; num < num2; num++)
+            payloadEnd = (ushort)(val.payloadsNumVal + dataPos);
+            for (; dataPos < payloadEnd; dataPos++)
             {
                 // Extract index (2 bytes big-endian)
                 Array.Resize(ref val.indexVal, val.indexPos + 2);
                 Array.Resize(ref val.dataVal, val.indexPos + 2);
-                val.indexVal[val.indexPos] = array[num++];
+                val.indexVal[val.indexPos] = values[dataPos++];
                 val.indexVal[val.indexPos] <<= 8;
-                val.indexVal[val.indexPos] |= array[num];
+                val.indexVal[val.indexPos] |= values[dataPos];
                 
                 // Call appropriate handler to extract value
-                s.data = 0;
+                kennung.data = 0;
                 // The handler starts on the index's low byte and moves past it itself.
-                s.pos = num;
+                kennung.pos = dataPos;
                 
                 // Values are decoded for response frames (0xDC) or write commands
-                if (array[0] == 0xDC || (val.config1Val & 128) == 128)
+                if (values[0] == BlocklinkDefines.RESPONSE_ID_1 || (val.config1Val & BlocklinkDefines.RW_BIT) == BlocklinkDefines.RW_BIT)
                 {
-                    s = GetValue_forIndex(val.indexVal[val.indexPos], array, s);
+                    kennung = GetValue_forIndex(val.indexVal[val.indexPos], values, kennung);
                 }
                 
                 // Save extracted value
-                if (s.data > 0)
+                if (kennung.data > 0)
                 {
-                    s.data--;  // Remove the offset added by Save_dataByte
-                    val.dataVal[val.indexPos] = s.data;
-                    // Jumps to the last byte of the value, and the loop's num++ then lands on the
-                    // next index.
-                    num = s.pos;
+                    kennung.data--;  // Remove the offset added by Save_dataByte
+                    val.dataVal[val.indexPos] = kennung.data;
+                    // Jumps to the last byte of the value, and the loop's dataPos++ then lands on
+                    // the next index.
+                    dataPos = kennung.pos;
                 }
                 else
                 {
                     // Frames starting with 0xAB continue without a value
-                    if (array[0] == 0xAB)
+                    if (values[0] == BlocklinkDefines.REQUEST_ID_1)
                     {
                         // Frames starting with 0xAB go on with the next pair, even after an
                         // unknown index has moved pos to the footer. Any other frame stops at the
                         // first pair without a value.
-                        num = s.pos;
+                        dataPos = kennung.pos;
                     }
                     else
                     {
@@ -805,10 +804,10 @@ namespace Communication
             }
             
             // Extract footer (1 CRC + 2 stop)
-            val.crcVal = array[array.Count() - 3];
-            val.stopVal = array[array.Count() - 2];
+            val.crcVal = values[values.Count() - BlocklinkDefines.BLOCK_LINK_FOOTER];
+            val.stopVal = values[values.Count() - 2];
             val.stopVal <<= 8;
-            val.stopVal |= array[array.Count() - 1];
+            val.stopVal |= values[values.Count() - 1];
             
             // Frame length from the number of decoded payloads
             val.frameLenght = (ushort)(6 + val.indexPos);
@@ -845,7 +844,7 @@ namespace Communication
         public void Config1_Decoder(byte val)
         {
             // Bit 7 is the write flag, as also tested in FrameDecoder.
-            writeCmd = (val & 128) > 0;
+            writeCmd = (val & BlocklinkDefines.RW_BIT) > 0;
         }
 
         public bool IsResponceStartCondition(ushort val)

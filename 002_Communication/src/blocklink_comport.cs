@@ -104,14 +104,14 @@ namespace Communication
                         return;
                     }
 
-                    if (this.dataIN.Length < 6)
+                    if (this.dataIN.Length < BlocklinkDefines.BLOCK_LINK_HEAD)
                     {
                         return;
                     }
 
                     // Expected total is the 6 header bytes including the count, the count byte
                     // value, plus 3 for checksum, CR and LF; a count of 2 needs 11 chars.
-                    int frameLength = 6 + this.dataIN[5] + 3;
+                    int frameLength = BlocklinkDefines.BLOCK_LINK_HEAD + this.dataIN[BlocklinkDefines.PAYLOADS_NUM_BYTE] + BlocklinkDefines.BLOCK_LINK_FOOTER;
                     if (this.dataIN.Length < frameLength)
                     {
                         return;
