@@ -32,7 +32,7 @@ namespace UpsControl.Communication
         {
             SendToDevice.newCmd.Add("DEVICE_STORE_DATA");
             SendToDevice.newValue.Add(0);
-            SendToDevice.configByte1 |= Convert.ToByte(0x14);
+            SendToDevice.configByte1 |= 0x14;
         }
 
         public static void SendCommandFrame(string blCommand, uint val, uint deviceAdr)
@@ -264,8 +264,7 @@ namespace UpsControl.Communication
             }
             else
             {
-                uint val = AppData.SetBit(ReceiveFromDevice.controlMessage.intVal, VisuBuffer.overloadCheckBox[pos].eventNm, VisuBuffer.overloadCheckBox[pos].isChecked);
-                ReceiveFromDevice.controlMessage.intVal = val;
+                ReceiveFromDevice.controlMessage.intVal = AppData.SetBit(ReceiveFromDevice.controlMessage.intVal, VisuBuffer.overloadCheckBox[pos].eventNm, VisuBuffer.overloadCheckBox[pos].isChecked);
             }
             
             SetControlMessage(ReceiveFromDevice.controlMessage.intVal);
@@ -289,8 +288,7 @@ namespace UpsControl.Communication
             }
             else
             {
-                uint cmValue = AppData.SetBit(ReceiveFromDevice.controlMessage.intVal, VisuBuffer.ipc[ipcPos].eventNm, VisuBuffer.ipcMode);
-                ReceiveFromDevice.controlMessage.intVal = cmValue;
+                ReceiveFromDevice.controlMessage.intVal = AppData.SetBit(ReceiveFromDevice.controlMessage.intVal, VisuBuffer.ipc[ipcPos].eventNm, VisuBuffer.ipcMode);
             }
             
             SendToDevice.newCmd.Add("CONTROL_MESSAGE");
@@ -306,7 +304,7 @@ namespace UpsControl.Communication
         public static void SetFactorySettings(string message)
         {
             SendToDevice.newCmd.Add("SET_FACTORY_SETTINGS");
-            SendToDevice.newValue.Add(Convert.ToUInt16(0xAAAA));
+            SendToDevice.newValue.Add(0xAAAA);
             SendToDevice.deviceNum = 0;
             SetStoreData();
 

@@ -118,8 +118,7 @@ namespace UpsControl.Communication
         /// </summary>
         private void ReceiveData(Blocklink_Master.DataDecoder dataIN)
         {
-            int length = dataIN.frameLenght + 1;
-            UpdateVisuValues(length, dataIN);
+            UpdateVisuValues(dataIN.frameLenght + 1, dataIN);
             // A frame has arrived, so the current port is kept and the port search is stopped.
             checkComport = false;
             rx += 1;
@@ -209,7 +208,7 @@ namespace UpsControl.Communication
 
             // Every telegram is addressed to device address 1. Sub-modules are chosen through the
             // DEVICE_POS entry in the payload, not through the address.
-            blocklinkMaster.SetDeviceAdr(0x01);
+            blocklinkMaster.SetDeviceAdr(BlocklinkDefines.BLOCKLINK_FIRST_SLAVE_ADDRESS);
             blocklinkMaster.SendNewData();
             // The config bytes apply to one telegram only, so they are cleared straight after it
             // is sent.
@@ -319,9 +318,9 @@ namespace UpsControl.Communication
         {
             string text = string.Empty;
             // Firmware is sent in hundredths, for example 123 becomes "1.23".
-            float firmware = (float)dataValue;
+            float firmware = dataValue;
             firmware /= 100;
-            firmware = (float)Math.Round((double)firmware, 2);
+            firmware = (float)Math.Round(firmware, 2);
             text = firmware.ToString("F2");
 
             ReceiveFromDevice.fw[devicePos].intVal = dataValue;
@@ -406,25 +405,22 @@ namespace UpsControl.Communication
         private string Response_getPort14(uint dataValue)
         {
             string text = string.Empty;
-            uint portNum = 0;
             // Relay ports 14, 24 and 34 are stored in slots 0, 1 and 2.
-            ReceiveFromDevice.relayPort[portNum].intVal = dataValue;
+            ReceiveFromDevice.relayPort[0].intVal = dataValue;
             return text;
         }
 
         private string Response_getPort24(uint dataValue)
         {
             string text = string.Empty;
-            uint portNum = 1;
-            ReceiveFromDevice.relayPort[portNum].intVal = dataValue;
+            ReceiveFromDevice.relayPort[1].intVal = dataValue;
             return text;
         }
 
         private string Response_getPort34(uint dataValue)
         {
             string text = string.Empty;
-            uint portNum = 2;
-            ReceiveFromDevice.relayPort[portNum].intVal = dataValue;
+            ReceiveFromDevice.relayPort[2].intVal = dataValue;
             return text;
         }
 
@@ -440,9 +436,9 @@ namespace UpsControl.Communication
             string text = string.Empty;
             // Voltages are sent in hundredths of a volt and shown with one decimal, for example
             // 2345 becomes 23.45 and then "23.5" with the default midpoint rule of Math.Round.
-            float voltage = (float)dataValue;
+            float voltage = dataValue;
             voltage /= 100;
-            voltage = (float)Math.Round((double)voltage, 1);
+            voltage = (float)Math.Round(voltage, 1);
             text = voltage.ToString("F1");
 
             ReceiveFromDevice.uin.intVal = dataValue;
@@ -453,9 +449,9 @@ namespace UpsControl.Communication
         private string Response_getDeviceOutputVoltage(uint dataValue)
         {
             string text = string.Empty;
-            float voltage = (float)dataValue;
+            float voltage = dataValue;
             voltage /= 100;
-            voltage = (float)Math.Round((double)voltage, 1);
+            voltage = (float)Math.Round(voltage, 1);
             text = voltage.ToString("F1");
 
             ReceiveFromDevice.uout.intVal = dataValue;
@@ -466,9 +462,9 @@ namespace UpsControl.Communication
         private string Response_getDeviceStorageVoltage(uint dataValue)
         {
             string text = string.Empty;
-            float voltage = (float)dataValue;
+            float voltage = dataValue;
             voltage /= 100;
-            voltage = (float)Math.Round((double)voltage, 1);
+            voltage = (float)Math.Round(voltage, 1);
             text = voltage.ToString("F1");
 
             ReceiveFromDevice.uStorage[devicePos].intVal = dataValue;
@@ -479,9 +475,9 @@ namespace UpsControl.Communication
         private string Response_getDeviceChargerVoltage(uint dataValue)
         {
             string text = string.Empty;
-            float voltage = (float)dataValue;
+            float voltage = dataValue;
             voltage /= 100;
-            voltage = (float)Math.Round((double)voltage, 1);
+            voltage = (float)Math.Round(voltage, 1);
             text = voltage.ToString("F1");
 
             ReceiveFromDevice.uCharger.intVal = dataValue;
@@ -492,9 +488,9 @@ namespace UpsControl.Communication
         private string Response_getDeviceMaxChargerVoltage(uint dataValue)
         {
             string text = string.Empty;
-            float voltage = (float)dataValue;
+            float voltage = dataValue;
             voltage /= 100;
-            voltage = (float)Math.Round((double)voltage, 1);
+            voltage = (float)Math.Round(voltage, 1);
             text = voltage.ToString("F1");
 
             // The maximum charge voltage is stored in the parameter block, not in the live charger
@@ -507,9 +503,9 @@ namespace UpsControl.Communication
         private string Response_getDeviceDeepDischargeVoltage(uint dataValue)
         {
             string text = string.Empty;
-            float voltage = (float)dataValue;
+            float voltage = dataValue;
             voltage /= 100;
-            voltage = (float)Math.Round((double)voltage, 1);
+            voltage = (float)Math.Round(voltage, 1);
             text = voltage.ToString("F1");
 
             ReceiveFromDevice.parameter.uDeepDischarge.intVal = dataValue;
@@ -521,9 +517,9 @@ namespace UpsControl.Communication
         {
             string text = string.Empty;
             // Currents use the same hundredths scale, for example 150 becomes "1.5".
-            float current = (float)dataValue;
+            float current = dataValue;
             current /= 100;
-            current = (float)Math.Round((double)current, 1);
+            current = (float)Math.Round(current, 1);
             text = current.ToString("F1");
 
             ReceiveFromDevice.iout.intVal = dataValue;
@@ -534,9 +530,9 @@ namespace UpsControl.Communication
         private string Response_getDeviceChargerCurrent(uint dataValue)
         {
             string text = string.Empty;
-            float current = (float)dataValue;
+            float current = dataValue;
             current /= 100;
-            current = (float)Math.Round((double)current, 1);
+            current = (float)Math.Round(current, 1);
             text = current.ToString("F1");
 
             ReceiveFromDevice.iCharger.intVal = dataValue;
@@ -562,9 +558,9 @@ namespace UpsControl.Communication
         {
             string text = string.Empty;
             ReceiveFromDevice.bufferModeThresholdVoltage.intVal = dataValue;
-            float voltage = (float)dataValue;
+            float voltage = dataValue;
             voltage /= 100;
-            voltage = (float)Math.Round((double)voltage, 1);
+            voltage = (float)Math.Round(voltage, 1);
             text = voltage.ToString("F1");
 
             ReceiveFromDevice.bufferModeThresholdVoltage.textVal = text;
@@ -595,9 +591,9 @@ namespace UpsControl.Communication
         {
             string text = string.Empty;
             ReceiveFromDevice.chargeCurrentSettings.intVal = dataValue;
-            float level = (float)dataValue;
+            float level = dataValue;
             level /= 100;
-            level = (float)Math.Round((double)level, 1);
+            level = (float)Math.Round(level, 1);
             text = level.ToString("F1");
 
             ReceiveFromDevice.chargeCurrentSettings.textVal = text;
@@ -608,9 +604,9 @@ namespace UpsControl.Communication
         {
             string text = string.Empty;
             ReceiveFromDevice.cellVoltage1.intVal = dataValue;
-            float voltage = (float)dataValue;
+            float voltage = dataValue;
             voltage /= 100;
-            voltage = (float)Math.Round((double)voltage, 1);
+            voltage = (float)Math.Round(voltage, 1);
             text = voltage.ToString("F1");
 
             ReceiveFromDevice.cellVoltage1.textVal = text;
@@ -621,9 +617,9 @@ namespace UpsControl.Communication
         {
             string text = string.Empty;
             ReceiveFromDevice.cellVoltage2.intVal = dataValue;
-            float voltage = (float)dataValue;
+            float voltage = dataValue;
             voltage /= 100;
-            voltage = (float)Math.Round((double)voltage, 1);
+            voltage = (float)Math.Round(voltage, 1);
             text = voltage.ToString("F1");
 
             ReceiveFromDevice.cellVoltage2.textVal = text;
@@ -635,8 +631,8 @@ namespace UpsControl.Communication
             string text = string.Empty;
             // One 32-bit word carries two 16-bit limits: the high half is the maximum and the low
             // half is the active limit. For example, 0x00C80064 gives 200 and 100.
-            ReceiveFromDevice.bufferOnMaxCurrentLimit.intVal = 0xFFFF & ((uint)dataValue >> 16);
-            ReceiveFromDevice.bufferOnCurrentLimit.intVal = 0xFFFF & (uint)dataValue;
+            ReceiveFromDevice.bufferOnMaxCurrentLimit.intVal = 0xFFFF & (dataValue >> 16);
+            ReceiveFromDevice.bufferOnCurrentLimit.intVal = 0xFFFF & dataValue;
             return text;
         }
 
@@ -717,11 +713,11 @@ namespace UpsControl.Communication
         public string GetAbsoluteValues(ushort indexVal, string indexStringVal, uint dataValue)
         {
             string absoluteValue = string.Empty;
-            string ww = indexStringVal;
-            if (ww == string.Empty)
-                ww = blocklinkMaster.GetIndexName(indexVal);
+            string indexName = indexStringVal;
+            if (indexName == string.Empty)
+                indexName = blocklinkMaster.GetIndexName(indexVal);
 
-            switch (ww)
+            switch (indexName)
             {
                 case "DEVICE_ID":
                     absoluteValue = Response_getDeviceID(dataValue);

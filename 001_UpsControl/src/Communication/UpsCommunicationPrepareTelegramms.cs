@@ -43,7 +43,7 @@ namespace UpsControl.Communication
                 blocklinkMaster.indexText[i] = string.Empty;
 
             int count = blocklinkMaster.BlocklinkIndexCount();
-            int indexText = 0;
+            int slot = 0;
 
             devicePos = 0;
             for (int idx = 0; idx < count;)
@@ -51,8 +51,8 @@ namespace UpsControl.Communication
                 if (blocklinkMaster.GetKennungList(idx) == "DEVICE_ID" || blocklinkMaster.GetKennungList(idx) == "DEVICE_FW"
                   || blocklinkMaster.GetKennungList(idx) == "DEVICE_FA" || blocklinkMaster.GetKennungList(idx) == "DEVICE_SERIAL")
                 {
-                    blocklinkMaster.indexText[indexText] = blocklinkMaster.GetKennungList(idx);
-                    indexText++;
+                    blocklinkMaster.indexText[slot] = blocklinkMaster.GetKennungList(idx);
+                    slot++;
                 }
                 // The index walk advances by the master's step, not by 1.
                 idx += (int)blocklinkMaster.GetIndexListCoilsNum();
@@ -65,7 +65,7 @@ namespace UpsControl.Communication
                 blocklinkMaster.indexText[i] = string.Empty;
 
             int count = blocklinkMaster.BlocklinkIndexCount();
-            int indexText = 0;
+            int slot = 0;
 
             devicePos = 0;
             for (int idx = 0; idx < count;)
@@ -76,8 +76,8 @@ namespace UpsControl.Communication
                  || blocklinkMaster.GetKennungList(idx) == "OUTPUT_CURRENT" || blocklinkMaster.GetKennungList(idx) == "CHARGE_CURRENT"
                  )
                 {
-                    blocklinkMaster.indexText[indexText] = blocklinkMaster.GetKennungList(idx);
-                    indexText++;
+                    blocklinkMaster.indexText[slot] = blocklinkMaster.GetKennungList(idx);
+                    slot++;
                 }
                 idx += (int)blocklinkMaster.GetIndexListCoilsNum();
             }
@@ -89,7 +89,7 @@ namespace UpsControl.Communication
                 blocklinkMaster.indexText[i] = string.Empty;
 
             int count = blocklinkMaster.BlocklinkIndexCount();
-            int indexText = 0;
+            int slot = 0;
 
             devicePos = 0;
             for (int idx = 0; idx < count;)
@@ -103,8 +103,8 @@ namespace UpsControl.Communication
                  || blocklinkMaster.GetKennungList(idx) == "STATE_OF_CHARGE_MONITOR_LEVEL_2"
                    )
                 {
-                    blocklinkMaster.indexText[indexText] = blocklinkMaster.GetKennungList(idx);
-                    indexText++;
+                    blocklinkMaster.indexText[slot] = blocklinkMaster.GetKennungList(idx);
+                    slot++;
                 }
                 idx += (int)blocklinkMaster.GetIndexListCoilsNum();
             }
@@ -116,7 +116,7 @@ namespace UpsControl.Communication
                 blocklinkMaster.indexText[i] = string.Empty;
 
             int count = blocklinkMaster.BlocklinkIndexCount();
-            int indexText = 0;
+            int slot = 0;
 
             devicePos = 0;
             for (int idx = 0; idx < count;)
@@ -130,8 +130,8 @@ namespace UpsControl.Communication
                   || blocklinkMaster.GetKennungList(idx) == "NUMBER_OF_SUB_DEVICES")
 
                 {
-                    blocklinkMaster.indexText[indexText] = blocklinkMaster.GetKennungList(idx);
-                    indexText++;
+                    blocklinkMaster.indexText[slot] = blocklinkMaster.GetKennungList(idx);
+                    slot++;
                 }
                 idx += (int)blocklinkMaster.GetIndexListCoilsNum();
             }
@@ -147,7 +147,7 @@ namespace UpsControl.Communication
                 blocklinkMaster.indexText[i] = string.Empty;
 
             int count = blocklinkMaster.BlocklinkIndexCount();
-            int indexText = 0;
+            int slot = 0;
 
             devicePos = slaveId;
             //Slave positionieren
@@ -157,9 +157,9 @@ namespace UpsControl.Communication
                 // answered for the selected sub-module.
                 if (blocklinkMaster.GetKennungList(idx) == "DEVICE_POS")
                 {
-                    blocklinkMaster.indexText[indexText] = blocklinkMaster.GetKennungList(idx);
-                    blocklinkMaster.writeValue[indexText] = slaveId;
-                    indexText++;
+                    blocklinkMaster.indexText[slot] = blocklinkMaster.GetKennungList(idx);
+                    blocklinkMaster.writeValue[slot] = slaveId;
+                    slot++;
                     break;
                 }
                 idx += (int)blocklinkMaster.GetIndexListCoilsNum();
@@ -172,8 +172,8 @@ namespace UpsControl.Communication
                   || blocklinkMaster.GetKennungList(idx) == "STORAGE_VOLTAGE"
                   || blocklinkMaster.GetKennungList(idx) == "TEMPERATURE" || blocklinkMaster.GetKennungList(idx) == "ELAPSED_OPERATING_TIME")
                 {
-                    blocklinkMaster.indexText[indexText] = blocklinkMaster.GetKennungList(idx);
-                    indexText++;
+                    blocklinkMaster.indexText[slot] = blocklinkMaster.GetKennungList(idx);
+                    slot++;
                 }
                 idx += (int)blocklinkMaster.GetIndexListCoilsNum();
             }
@@ -185,7 +185,7 @@ namespace UpsControl.Communication
                 blocklinkMaster.indexText[i] = string.Empty;
 
             int count = blocklinkMaster.BlocklinkIndexCount();
-            int indexText = 0;
+            int slot = 0;
 
             devicePos = 0;
             for (int idx = 0; idx < count;)
@@ -193,8 +193,8 @@ namespace UpsControl.Communication
                 if (blocklinkMaster.GetKennungList(idx) == "IPC_SHUT_DOWN_TIME" || blocklinkMaster.GetKennungList(idx) == "IPC_DELAY_TIME"
                  || blocklinkMaster.GetKennungList(idx) == "IPC_IDLE_TIME")
                 {
-                    blocklinkMaster.indexText[indexText] = blocklinkMaster.GetKennungList(idx);
-                    indexText++;
+                    blocklinkMaster.indexText[slot] = blocklinkMaster.GetKennungList(idx);
+                    slot++;
                 }
                 idx += (int)blocklinkMaster.GetIndexListCoilsNum();
             }
@@ -206,7 +206,7 @@ namespace UpsControl.Communication
                 blocklinkMaster.indexText[i] = string.Empty;
 
             int count = blocklinkMaster.BlocklinkIndexCount();
-            int indexText = 0;
+            int slot = 0;
 
             devicePos = 0;
             for (int idx = 0; idx < count;)
@@ -219,8 +219,8 @@ namespace UpsControl.Communication
                  || blocklinkMaster.GetKennungList(idx) == "REMAINING_COOL_DOWN_TIME"
                  || blocklinkMaster.GetKennungList(idx) == "MAX_LIFE_TIME")
                 {
-                    blocklinkMaster.indexText[indexText] = blocklinkMaster.GetKennungList(idx);
-                    indexText++;
+                    blocklinkMaster.indexText[slot] = blocklinkMaster.GetKennungList(idx);
+                    slot++;
                 }
                 idx += (int)blocklinkMaster.GetIndexListCoilsNum();
             }
@@ -245,7 +245,7 @@ namespace UpsControl.Communication
                 blocklinkMaster.indexText[i] = string.Empty;
 
             int count = blocklinkMaster.BlocklinkIndexCount();
-            int indexText = 0;
+            int slot = 0;
 
             // A non-zero device number sends a DEVICE_POS write ahead of the values, to point the
             // write at that sub-module.
@@ -256,9 +256,9 @@ namespace UpsControl.Communication
                 {
                     if (blocklinkMaster.GetKennungList(idx) == "DEVICE_POS")
                     {
-                        blocklinkMaster.indexText[indexText] = blocklinkMaster.GetKennungList(idx);
-                        blocklinkMaster.writeValue[indexText] = SendToDevice.deviceNum;
-                        indexText++;
+                        blocklinkMaster.indexText[slot] = blocklinkMaster.GetKennungList(idx);
+                        blocklinkMaster.writeValue[slot] = SendToDevice.deviceNum;
+                        slot++;
                     }
                     idx += (int)blocklinkMaster.GetIndexListCoilsNum();
                 }
@@ -272,18 +272,18 @@ namespace UpsControl.Communication
                     // Each command is matched against the index list. Requests the device list
                     // does not know are dropped silently, and the bound check stops the telegram
                     // from overflowing.
-                    if (cmd == SendToDevice.newCmd[i] && indexText < blocklinkMaster.indexText.Length)
+                    if (cmd == SendToDevice.newCmd[i] && slot < blocklinkMaster.indexText.Length)
                     {
-                        blocklinkMaster.indexText[indexText] = cmd;
-                        blocklinkMaster.writeValue[indexText] = SendToDevice.newValue[i];
-                        indexText++;
+                        blocklinkMaster.indexText[slot] = cmd;
+                        blocklinkMaster.writeValue[slot] = SendToDevice.newValue[i];
+                        slot++;
                     }
                 }
                 idx += (int)blocklinkMaster.GetIndexListCoilsNum();
             }
 
             // The write flag and config bytes are set only when at least one value was queued.
-            if (indexText > 0)
+            if (slot > 0)
             {
                 blocklinkMaster.Set_Conftig1((byte)SendToDevice.configByte1);
                 blocklinkMaster.Set_Conftig2((byte)SendToDevice.configByte2);

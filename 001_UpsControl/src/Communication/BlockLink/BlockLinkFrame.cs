@@ -56,7 +56,7 @@ namespace UpsControl.Communication.BlockLink
             {
                 crc ^= frame[i];
             }
-            if (crc == UInt16.MinValue)
+            if (crc == 0)
             {
                 crc = address;
             }
@@ -66,7 +66,7 @@ namespace UpsControl.Communication.BlockLink
         public bool IsRxBufferValid(byte[] frame)
         {
             // The CRC byte sits just before CR LF; frames shorter than three bytes throw.
-            return ((CalculateCRC(frame, (byte)(frame.Length - 3), frame[2]) == frame[frame.Length - 3]));
+            return ((CalculateCRC(frame, (byte)(frame.Length - BlocklinkDefines.BLOCK_LINK_FOOTER), frame[BlocklinkDefines.SLAVE_ID_BYTE]) == frame[frame.Length - BlocklinkDefines.BLOCK_LINK_FOOTER]));
         }
 
         public void Blocklink_Prepare_Frame()
@@ -80,8 +80,8 @@ namespace UpsControl.Communication.BlockLink
             }
 
             Array.Resize<byte>(ref transfer.buffer.tx.frame, BlocklinkDefines.BLOCKLINK_MAX_FRAME_LENGTH);
-            transfer.buffer.tx.frame[pos++] = 0xAB; //171;
-            transfer.buffer.tx.frame[pos++] = 0xCD; //205;
+            transfer.buffer.tx.frame[pos++] = BlocklinkDefines.REQUEST_ID_1;
+            transfer.buffer.tx.frame[pos++] = BlocklinkDefines.REQUEST_ID_2;
             transfer.buffer.tx.frame[pos++] = transfer.buffer.temp.slaveID;
             transfer.buffer.tx.frame[pos++] = 0;    //byteMSB
             transfer.buffer.tx.frame[pos++] = 0;    //byteLSB
@@ -89,15 +89,15 @@ namespace UpsControl.Communication.BlockLink
 
             // Config bytes are ORed into the header and then reset, so they apply to this frame
             // only.
-            transfer.buffer.tx.frame[3] |= transfer.buffer.temp.configByte1;
-            transfer.buffer.tx.frame[4] |= transfer.buffer.temp.configByte2;//needed for Store
+            transfer.buffer.tx.frame[BlocklinkDefines.KONFIG_BYTE_1] |= transfer.buffer.temp.configByte1;
+            transfer.buffer.tx.frame[BlocklinkDefines.KONFIG_BYTE_2] |= transfer.buffer.temp.configByte2;//needed for Store
 
             transfer.buffer.temp.configByte1 = 0;
             transfer.buffer.temp.configByte2 = 0;
 
             for (byte i = 0; i < transfer.buffer.temp.length; i++)
             {
-                transfer.buffer.tx.frame[BlocklinkDefines.BLOCK_LINK_HEAD + (int)i] = transfer.buffer.temp.frame[i];
+                transfer.buffer.tx.frame[BlocklinkDefines.BLOCK_LINK_HEAD + i] = transfer.buffer.temp.frame[i];
                 pos++;
             }
 
@@ -105,7 +105,7 @@ namespace UpsControl.Communication.BlockLink
             // 4 payload bytes gives 10 - 6 = 4.
             transfer.buffer.tx.frame[BlocklinkDefines.PAYLOADS_NUM_BYTE] = pos;
             transfer.buffer.tx.frame[BlocklinkDefines.PAYLOADS_NUM_BYTE] -= BlocklinkDefines.BLOCK_LINK_HEAD;
-            transfer.buffer.tx.frame[pos] = CalculateCRC(transfer.buffer.tx.frame, pos, transfer.buffer.tx.frame[2]);
+            transfer.buffer.tx.frame[pos] = CalculateCRC(transfer.buffer.tx.frame, pos, transfer.buffer.tx.frame[BlocklinkDefines.SLAVE_ID_BYTE]);
             pos++;
             transfer.buffer.tx.frame[pos++] = BlocklinkDefines.STOP_ID_1;  //CR 13
             transfer.buffer.tx.frame[pos++] = BlocklinkDefines.STOP_ID_2;  //LF 10

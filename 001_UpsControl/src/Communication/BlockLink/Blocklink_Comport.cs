@@ -102,19 +102,19 @@ namespace UpsControl.Communication.BlockLink
                     }
 
                     // packet starts with any header
-                    if ((rxBuffer[0] != 171) && (rxBuffer[0] != 220))
+                    if ((rxBuffer[0] != BlocklinkDefines.REQUEST_ID_1) && (rxBuffer[0] != BlocklinkDefines.RESPONSE_ID_1))
                     {
                         rxBuffer.Clear();
                         return;
                     }
 
-                    if (rxBuffer.Count <= 5)// still waiting the length index
+                    if (rxBuffer.Count <= BlocklinkDefines.PAYLOADS_NUM_BYTE)// still waiting the length index
                     {
                         return;
                     }
 
                     // still waiting for the full packet: 6 header bytes, payload, checksum, CR, LF
-                    int frameLength = 6 + rxBuffer[5] + 3;
+                    int frameLength = BlocklinkDefines.BLOCK_LINK_HEAD + rxBuffer[BlocklinkDefines.PAYLOADS_NUM_BYTE] + BlocklinkDefines.BLOCK_LINK_FOOTER;
                     if (rxBuffer.Count < frameLength)
                     {
                         return;
@@ -122,7 +122,7 @@ namespace UpsControl.Communication.BlockLink
                         
 
                     //check STOP ID_1/ID_ 2 at the end of the packet; bytes after it stay for the next one
-                    if ((rxBuffer[frameLength - 2] != 13) || (rxBuffer[frameLength - 1] != 10))
+                    if ((rxBuffer[frameLength - 2] != BlocklinkDefines.STOP_ID_1) || (rxBuffer[frameLength - 1] != BlocklinkDefines.STOP_ID_2))
                     {
                         rxBuffer.Clear();
                         return;

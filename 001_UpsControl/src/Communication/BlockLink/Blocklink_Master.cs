@@ -17,8 +17,8 @@ namespace UpsControl.Communication.BlockLink
         public int tx;
         public int rx;
         public bool rxOk = true;
-        public string[] indexText = new string[11];
-        public uint[] writeValue = new uint[11];
+        public string[] indexText = new string[MAX_KENNUNGEN];
+        public uint[] writeValue = new uint[MAX_KENNUNGEN];
 
         public byte configByte1;
         public byte configByte2;
@@ -715,15 +715,15 @@ namespace UpsControl.Communication.BlockLink
         {
             int wertBlock = BlocklinkIndexCount();
             int indixListen = (int)GetIndexListCoilsNum();
-            for (int b1 = 1; b1 < wertBlock; b1 += indixListen)
+            for (int pos = 1; pos < wertBlock; pos += indixListen)
             {
-                var value = BlocklinkIndex.commonBlockLinkList[b1];
+                var value = BlocklinkIndex.commonBlockLinkList[pos];
                 if (value is int valueInt)
                 {
                     if (valueInt == indexValue)
                     {
                         // The name sits directly before its index number in the group.
-                        return BlocklinkIndex.commonBlockLinkList[b1 - 1] as string ?? string.Empty;
+                        return BlocklinkIndex.commonBlockLinkList[pos - 1] as string ?? string.Empty;
                     }
                 }
             }
@@ -843,7 +843,7 @@ namespace UpsControl.Communication.BlockLink
         /// </summary>
         public static Kennung CalibrationValues(byte[] rxString, Kennung val, byte readBytes)
         {
-            bool flag = false;
+            bool foundEndMarker = false;
             ushort tempData = 0;
 
             val.pos++;
@@ -862,7 +862,7 @@ namespace UpsControl.Communication.BlockLink
                 }
                 else if (calibrationRx.val[calibrationRx.pos] == 0xBBBB)
                 {
-                    flag = true;
+                    foundEndMarker = true;
                     break;
                 }
                 else
@@ -872,7 +872,7 @@ namespace UpsControl.Communication.BlockLink
             }
             // On completion the collected words (end marker last, pos = number of values) become
             // calibration, and calibrationRx starts a new list for the next sequence.
-            if (flag)
+            if (foundEndMarker)
             {
                 calibration.pos = calibrationRx.pos;
                 calibration.val = calibrationRx.val;
@@ -1166,7 +1166,7 @@ namespace UpsControl.Communication.BlockLink
                 // A frame that starts with 0xAB carries no values for indexes whose write byte
                 // count is zero. Data is returned as 0, which FrameDecoder reads as "no value",
                 // and the read position is left unchanged.
-                if ((dataIN[0] == 0xAB) && ((byte)functionPointerIndexWriteCol[kennungIndex] < 1)) 
+                if ((dataIN[0] == BlocklinkDefines.REQUEST_ID_1) && ((byte)functionPointerIndexWriteCol[kennungIndex] < 1)) 
                 {
                     val.data = 0;
                     return val;
@@ -1179,7 +1179,7 @@ namespace UpsControl.Communication.BlockLink
             {
                 // Unknown index: the position jumps to the CRC byte, so the frame decoder stops
                 // consuming payload and never reads past the trailer.
-                val.pos = (ushort)(dataIN.Length - 3); //Last 3 Values ar Start/Stop-Code & CRC(cyclic redundancy check)
+                val.pos = (ushort)(dataIN.Length - BlocklinkDefines.BLOCK_LINK_FOOTER); //Last 3 Values ar Start/Stop-Code & CRC(cyclic redundancy check)
                 val.data = 0;
             }
 
@@ -1195,14 +1195,13 @@ namespace UpsControl.Communication.BlockLink
         {
             Kennung kennung = new Kennung();
             ushort dataPos = 0;
-            int tempValue = (ushort)0;
             // The frame string holds one byte per char because it was built with Latin1, so
             // casting each char back to byte restores the original bytes.
-            byte[] values = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(val.frame, i => (byte)i));
+            byte[] values = val.frame.Select(i => (byte)i).ToArray();
 
             val.indexVal = null;
             val.dataVal = null;
-            val.startVal = val.idVal = val.config1Val = val.config2Val = val.payloadsNumVal = val.indexPos = val.crcVal = val.stopVal = (ushort)tempValue;
+            val.startVal = val.idVal = val.config1Val = val.config2Val = val.payloadsNumVal = val.indexPos = val.crcVal = val.stopVal = 0;
             val.startVal = (ushort)((values[dataPos++] << 8) | values[dataPos++]);
             val.idVal = values[dataPos++];
             val.config1Val = values[dataPos++];
@@ -1211,7 +1210,7 @@ namespace UpsControl.Communication.BlockLink
             // The loop bound is computed once from the payload count as a byte position past the
             // header. dataPos advances by each decoded value's width, so the loop runs by bytes,
             // not by pairs.
-            for (ushort pp = (ushort)(val.payloadsNumVal + dataPos); dataPos < pp; dataPos++)
+            for (ushort payloadEnd = (ushort)(val.payloadsNumVal + dataPos); dataPos < payloadEnd; dataPos++)
             {
                 // The arrays keep one spare slot beyond the current pair, so writing at indexPos
                 // never goes out of range.
@@ -1224,7 +1223,7 @@ namespace UpsControl.Communication.BlockLink
                 kennung.pos = dataPos;
                 // Values are only decoded in responses whose first byte is 0xDC, the high byte of
                 // the 0xDCBA start code.
-                if (values[0] == 0xDC)
+                if (values[0] == BlocklinkDefines.RESPONSE_ID_1)
                 {
                     kennung.error = 0;
                     // Bit 15 of an index flags an error for that entry. It is stripped before
@@ -1248,7 +1247,7 @@ namespace UpsControl.Communication.BlockLink
                     // With no value in an 0xAB frame, decoding continues at the returned position.
                     // Any other frame stops at the first undecodable entry, because payload widths
                     // beyond it are unknown.
-                    if (values[0] == 0xAB)
+                    if (values[0] == BlocklinkDefines.REQUEST_ID_1)
                     {
                         dataPos = kennung.pos;
                     }
@@ -1266,7 +1265,7 @@ namespace UpsControl.Communication.BlockLink
             }
             // The trailer is read from the end of the buffer, independent of where payload
             // decoding stopped.
-            val.crcVal = values[(values.Length - 3)];
+            val.crcVal = values[(values.Length - BlocklinkDefines.BLOCK_LINK_FOOTER)];
             val.stopVal = (ushort)((values[(values.Length - 2)] << 8) + values[(values.Length - 1)]);
 
             // frameLenght is the number of decoded pairs plus 7. For example, 3 pairs give 10.
@@ -1327,7 +1326,7 @@ namespace UpsControl.Communication.BlockLink
             {
                 return Convert.ToUInt16(BlocklinkIndex.commonBlockLinkList[BlocklinkIndex.commonBlockLinkList.IndexOf(indexText) + 2]);
             }
-            return (ushort)0;
+            return 0;
         }
 
         /// <summary>
@@ -1339,7 +1338,7 @@ namespace UpsControl.Communication.BlockLink
             {
                 return Convert.ToUInt16(BlocklinkIndex.commonBlockLinkList[BlocklinkIndex.commonBlockLinkList.IndexOf(indexText) + 3]);
             }
-            return (ushort)0;
+            return 0;
         }
 
         public string GetComPortName()
@@ -1435,7 +1434,7 @@ namespace UpsControl.Communication.BlockLink
         /// </summary>
         public void Config1_Decoder(byte val)
         {
-            writeCmd = (val & 0x80) > 0;
+            writeCmd = (val & BlocklinkDefines.RW_BIT) > 0;
         }
 
         /// <summary>
@@ -1444,7 +1443,7 @@ namespace UpsControl.Communication.BlockLink
         /// </summary>
         public void Set_writeCMD()
         {
-            configByte1 |= 0x80;
+            configByte1 |= BlocklinkDefines.RW_BIT;
             Config1_Decoder(configByte1);
         }
 
@@ -1523,7 +1522,7 @@ namespace UpsControl.Communication.BlockLink
         /// </summary>
         public byte[] SendNewData()
         {
-            int idLen = 0;
+            int index = 0;
             byte[] value_Return;
 
             if (!hardware.comPort.IsOpen)
@@ -1549,10 +1548,10 @@ namespace UpsControl.Communication.BlockLink
                 // parameter with a nonzero index, or no frame is built.
                 if (BlocklinkIndex.commonBlockLinkList.Contains(indexText[i]))
                 {
-                    idLen = Convert.ToInt32(BlocklinkIndex.commonBlockLinkList[BlocklinkIndex.commonBlockLinkList.IndexOf(indexText[i]) + 1]);
-                    if (idLen != 0)
+                    index = Convert.ToInt32(BlocklinkIndex.commonBlockLinkList[BlocklinkIndex.commonBlockLinkList.IndexOf(indexText[i]) + 1]);
+                    if (index != 0)
                     {
-                        blocklink.PrepareFrameBody_Index(blocklink.transfer.buffer.temp.pos, (uint)idLen);
+                        blocklink.PrepareFrameBody_Index(blocklink.transfer.buffer.temp.pos, (uint)index);
                         // DEVICE_POS always carries a value, because selecting a position needs
                         // one even on reads. Other parameters carry data only when writeCmd is
                         // set.
