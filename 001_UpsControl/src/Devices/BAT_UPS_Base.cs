@@ -249,7 +249,7 @@ namespace UpsControl.Devices
                 return false;
 
             uint temp;
-            if (VisuBuffer.overloadCheckBox[pos].eventNm == 1)
+            if (VisuBuffer.overloadCheckBox[pos].eventNm == (int)ControlMessageBits.fuseModeBit)
             {
 				// Fuse (bit 1) and hiccup are one choice. Hiccup has no bit of its own, so its box
 				// at pos + 1 is always shown as the opposite of fuse. This relies on
@@ -260,7 +260,7 @@ namespace UpsControl.Devices
 				VisuBuffer.overloadCheckBox[pos + 1].isChecked = !VisuBuffer.overloadCheckBox[pos].isChecked;
 				return true;
             }
-            else if (VisuBuffer.overloadCheckBox[pos].eventNm == 100)
+            else if (VisuBuffer.overloadCheckBox[pos].eventNm == (int)OverloadDummyBits.fuseHiccup)
             {
                 // Hiccup uses the dummy number 100, so its state is written back as the inverse of
                 // the fuse bit on the box before it (pos - 1).
@@ -270,7 +270,7 @@ namespace UpsControl.Devices
 
 				return true;
             }
-            else if (VisuBuffer.overloadCheckBox[pos].eventNm == 101)
+            else if (VisuBuffer.overloadCheckBox[pos].eventNm == (int)OverloadDummyBits.overcurrent)
             {
                 // Overcurrent (dummy 101) is the base behaviour without boost. Checking it clears
                 // both boost boxes and their bits 3 and 2, using the fixed positions 0 and 1 from
@@ -718,7 +718,7 @@ namespace UpsControl.Devices
 			}
 		}
 
-        protected virtual string SetTowerBoostLabel()
+        protected virtual string SetTopBoostLabel()
         {
             return AppData.languageItem[Config.langaugeActive].topBoost + " 25 A";
         }
@@ -755,8 +755,8 @@ namespace UpsControl.Devices
             // SetDeviceControlOverload address the boxes by these indexes.
             VisuBuffer.overloadCheckBox.Add(new CheckBoxParameter
             {
-                eventNm = 3,
-                labelText = SetTowerBoostLabel,
+                eventNm = (int)ControlMessageBits.topBoostBit,
+                labelText = SetTopBoostLabel,
                 isEnabled = false,
                 SetParameterFunction = SetDeviceControlOverload
 
@@ -764,7 +764,7 @@ namespace UpsControl.Devices
 
             VisuBuffer.overloadCheckBox.Add(new CheckBoxParameter
             {
-                eventNm = 2,
+                eventNm = (int)ControlMessageBits.powerBoostBit,
                 labelText = SetPowerBoostLabel,
                 isEnabled = false,
                 SetParameterFunction = SetDeviceControlOverload
@@ -772,7 +772,7 @@ namespace UpsControl.Devices
 
             VisuBuffer.overloadCheckBox.Add(new CheckBoxParameter
             {
-                eventNm = 101,
+                eventNm = (int)OverloadDummyBits.overcurrent,
                 labelText = SetOverCurrentLabel,
                 isEnabled = false,
                 SetParameterFunction = SetDeviceControlOverload
@@ -780,7 +780,7 @@ namespace UpsControl.Devices
 
             VisuBuffer.overloadCheckBox.Add(new CheckBoxParameter
             {
-                eventNm = 1,
+                eventNm = (int)ControlMessageBits.fuseModeBit,
                 labelText = SetFuseModeLabel,
                 isEnabled = false,
                 SetParameterFunction = SetDeviceControlOverload
@@ -788,7 +788,7 @@ namespace UpsControl.Devices
 
             VisuBuffer.overloadCheckBox.Add(new CheckBoxParameter
             {
-                eventNm = 100,
+                eventNm = (int)OverloadDummyBits.fuseHiccup,
                 labelText = SetHiccupModeLabel,
                 isEnabled = false,
                 SetParameterFunction = SetDeviceControlOverload
@@ -811,7 +811,7 @@ namespace UpsControl.Devices
 
         protected virtual string BufferModeThresholdVoltageLabel()
         {
-            return AppData.languageItem[Config.langaugeActive].bufferThreshold; ;
+            return AppData.languageItem[Config.langaugeActive].bufferThreshold;
         }
 
 
@@ -821,7 +821,7 @@ namespace UpsControl.Devices
             List<string> limitList = new List<string>();
             // The step of 0.5 is exact in binary, so this gives the 11 entries 21.0 V to 26.0 V.
             for (double i = 21.0; i <= 26.0; i += 0.5)
-                limitList.Add(i.ToString("F1") + "V"); ;
+                limitList.Add(i.ToString("F1") + "V");
 
             rowNmLeft++;
             VisuBuffer.parameterGeneralPageLeft.Add(new Parameters
@@ -830,8 +830,8 @@ namespace UpsControl.Devices
                 labelText = BufferModeThresholdVoltageLabel,
                 limitType = "combobox",
                 limitValues = limitList,
-                SetParameterFunction = UpsControl.Communication.TxPrepare.SetBufferModeThresholdVoltage,
-                GetParameterFunction = UpsControl.Communication.RxToVisuAllocation.GetBufferModeThresholdVoltage
+                SetParameterFunction = TxPrepare.SetBufferModeThresholdVoltage,
+                GetParameterFunction = RxToVisuAllocation.GetBufferModeThresholdVoltage
             });
         }
 
@@ -878,7 +878,7 @@ namespace UpsControl.Devices
         protected virtual void GetDeepDischargeProtection(UIElement control)
         {
             ComboBox currentControl = control as ComboBox;
-            if (currentControl != null && ((System.Collections.IList)currentControl.Items).Count > 0)
+            if (currentControl != null && currentControl.Items.Count > 0)
             {
                 // Selects the entry matching the device text plus "V". When there is no match, the
                 // previous selection stays.
@@ -910,7 +910,7 @@ namespace UpsControl.Devices
                 labelText = DeepDischargeProtectionLabel,
                 limitType = "combobox",
                 limitValues = limitList,
-                SetParameterFunction = UpsControl.Communication.TxPrepare.SetDeepDischargeProtection,
+                SetParameterFunction = TxPrepare.SetDeepDischargeProtection,
                 GetParameterFunction = GetDeepDischargeProtection
             });
         }
@@ -938,8 +938,8 @@ namespace UpsControl.Devices
                     labelText = MaxBufferTimeLabel,
                     limitType = "textbox",
                     limitValues = limitList,
-                    SetParameterFunction = UpsControl.Communication.TxPrepare.SetMaxBufferTime,
-                    GetParameterFunction = UpsControl.Communication.RxToVisuAllocation.GetMaxBufferTime,
+                    SetParameterFunction = TxPrepare.SetMaxBufferTime,
+                    GetParameterFunction = RxToVisuAllocation.GetMaxBufferTime,
                     GetActualValueFunction = GetBufferTime
                 });
             }
@@ -975,20 +975,20 @@ namespace UpsControl.Devices
 
                 if (checkBoxParameter >= 0 && checkBoxEvent >= 0)
                 {
-                    if (checkBoxEvent == 0L)
+                    if (checkBoxEvent == (int)ControlMessageBits.autoChargerControlBit)
                     {
                         //AutoChargerControl = 1
                         currentControl.IsChecked = autoChargerControl;
                         currentControl.IsEnabled = true;
 
                     }
-                    else if (checkBoxEvent == 15L)
+                    else if (checkBoxEvent == (int)ControlMessageBits.operationMode12VoltBit)
                     {
                         //OpeMode_12V = 1
                         currentControl.IsChecked = operationMode12Vol;
                         currentControl.IsEnabled = true;
                     }
-                    else if (checkBoxEvent == 7L)
+                    else if (checkBoxEvent == (int)ControlMessageBits.onlyChargerModeBit)
                     {
                         //OnlyChargingMode = 1
                         currentControl.IsChecked = onlyChargerMode;
@@ -996,7 +996,7 @@ namespace UpsControl.Devices
                         // is counted.
                         currentControl.IsEnabled = numberOfSubModules != 0;
                     }
-                    else if (checkBoxEvent == 102L)// MAX_BUFFER_TIME_VDE)
+                    else if (checkBoxEvent == (int)OverloadDummyBits.checkBoxBufferTimeVDE)
                     {
                         // The VDE box is shown checked only when the set buffer time equals
                         // vdeBufferTimeValue (480 min) while the poti is at the user-set position.
@@ -1018,18 +1018,18 @@ namespace UpsControl.Devices
 
             // The VDE box is a dummy bit (102). Checking it sends 480 min as the buffer time.
             // Unchecking it sends nothing.
-            if (elemEvent == 102)
+            if (elemEvent == (int)OverloadDummyBits.checkBoxBufferTimeVDE)
             {
                 if (elemVal)
                 {
-                    UpsControl.Communication.TxPrepare.SetMaxBufferTime(vdeBufferTimeValue);
+                    TxPrepare.SetMaxBufferTime(vdeBufferTimeValue);
                 }
             }
             else
             {
                 // Every other event number is a real bit in the control word, which is sent back
                 // with just that bit changed.
-                UpsControl.Communication.TxPrepare.SetControlMessage(AppData.SetBit(ReceiveFromDevice.controlMessage.intVal, elemEvent, elemVal));
+                TxPrepare.SetControlMessage(AppData.SetBit(ReceiveFromDevice.controlMessage.intVal, elemEvent, elemVal));
             }
 
 
@@ -1439,7 +1439,7 @@ namespace UpsControl.Devices
         protected virtual void GetChargeCurrentSettings(UIElement control)
 		{
             ComboBox currentControl = control as ComboBox;
-            if (currentControl != null && ((System.Collections.IList)currentControl.Items).Count > 0)
+            if (currentControl != null && currentControl.Items.Count > 0)
             {
                 // Only re-selects when the device value changes, so a selection the user is making
                 // is not overwritten on every refresh.
@@ -1466,7 +1466,7 @@ namespace UpsControl.Devices
             List<string> limitList = new List<string>();
             // Decimal steps of 0.2 are exact, so 5.2 is the last entry.
             for (decimal i = 0.2M; i <= 5.2M; i += 0.2M)
-                limitList.Add(i.ToString("F1") + "A"); ;
+                limitList.Add(i.ToString("F1") + "A");
 
             //--- Set_CHARGE_CURRENT
 
@@ -1477,9 +1477,9 @@ namespace UpsControl.Devices
                 labelText = ChargeCurrentSettingsLabel,
                 limitType = "combobox",
                 limitValues = limitList,
-                SetParameterFunction = UpsControl.Communication.TxPrepare.SetChargeCurrentSettings,
+                SetParameterFunction = TxPrepare.SetChargeCurrentSettings,
                 GetParameterFunction = GetChargeCurrentSettings,
-                GetActualValueFunction = UpsControl.Communication.RxToVisuAllocation.GetChargeCurrentValue
+                GetActualValueFunction = RxToVisuAllocation.GetChargeCurrentValue
             });
         }
 
@@ -1489,16 +1489,16 @@ namespace UpsControl.Devices
             // The device reports hundredths of a volt. For example, 2750 becomes 27.5 V after
             // rounding. With auto charger control, the measured storage voltage is shown instead
             // of the set end-of-charge voltage.
-            double tempDouble = (double)ReceiveFromDevice.parameter.uCharger.intVal;
+            double tempDouble = ReceiveFromDevice.parameter.uCharger.intVal;
             string textValue = AppData.languageItem[Config.langaugeActive].endOfChargeVoltage;
             if (autoChargerControl)
             {
                 textValue = AppData.languageItem[Config.langaugeActive].storageVoltage;
-                tempDouble = (double)ReceiveFromDevice.uCharger.intVal;
+                tempDouble = ReceiveFromDevice.uCharger.intVal;
             }
 
             tempDouble = tempDouble / 100.0;  // Division mit Fließkommazahl
-            tempDouble = (double)Math.Round(tempDouble, 1); // Runden auf 1 Dezimalstelle
+            tempDouble = Math.Round(tempDouble, 1); // Runden auf 1 Dezimalstelle
             // A value of zero or below shows only the label, without a number.
             if (tempDouble > 0)
                 textValue += " " + tempDouble.ToString("F1") + " V";
@@ -1527,9 +1527,9 @@ namespace UpsControl.Devices
             Slider currentControl = control as Slider;
             if (currentControl != null)
             {
-                double tempDouble = (double)ReceiveFromDevice.parameter.uCharger.intVal;
+                double tempDouble = ReceiveFromDevice.parameter.uCharger.intVal;
                 tempDouble = tempDouble / 100.0; // Division mit Fließkommazahl
-                tempDouble = (double)Math.Round(tempDouble, 1); // Runden auf 1 Dezimalstelle
+                tempDouble = Math.Round(tempDouble, 1); // Runden auf 1 Dezimalstelle
 
 
                 // The slider name carries the list index, e.g. "sliderName_Left3" gives 3.
@@ -1548,7 +1548,7 @@ namespace UpsControl.Devices
                     {
                         if (VisuBuffer.parameterGeneralPageLeft[pos].limitDoubleValues[i] == tempDouble)
                         {
-                            currentControl.Value = (double)i;
+                            currentControl.Value = i;
                             break;
                         }
                     }
@@ -1579,7 +1579,7 @@ namespace UpsControl.Devices
                 sliderTextValue = SliderTextValueLabel,
                 sliderTextLeft = SliderTextLeftLabel,
                 sliderTextRight = SliderTextRightLabel,
-                SetParameterFunction = UpsControl.Communication.TxPrepare.SetMaxChargeVoltage,
+                SetParameterFunction = TxPrepare.SetMaxChargeVoltage,
                 GetParameterFunction = GetMaxChargeVoltage
             });
 
@@ -1823,68 +1823,68 @@ namespace UpsControl.Devices
             // Filled in by AppData.SignalRelayTextFootArea on each call. It is not read again
             // here.
             byte contentByteSize = 0;
-            bool tempValue = relayContactClosed;
+            bool relayClosed = relayContactClosed;
             switchImage = relayContactClosed ? Config.switchOnImage : Config.switchOffImage;
 
 			// With inverted logic, an open contact counts as active. The switch image above still
 			// shows the raw contact state.
 			if (signalMessage.InvertedLogic)
-				tempValue = !tempValue;
+				relayClosed = !relayClosed;
 
 			// The foot text needs the event to be enabled for this relay (signalMessage), active
 			// on the device (eventMessage), and the contact to read as active after inversion.
 			// Each later match overwrites the text, so when several events hit at once the last
 			// check in this list wins.
-			if (tempValue && signalMessage.NetMode && eventMessage.NetMode)
+			if (relayClosed && signalMessage.NetMode && eventMessage.NetMode)
 				textFootRelay =  AppData.SignalRelayTextFootArea(ref contentByteSize, AppData.languageItem[Config.langaugeActive].signalMainOperation_Label);
 
-			if (tempValue && signalMessage.BufferMode && eventMessage.BufferMode)
+			if (relayClosed && signalMessage.BufferMode && eventMessage.BufferMode)
 				textFootRelay = AppData.SignalRelayTextFootArea(ref contentByteSize, AppData.languageItem[Config.langaugeActive].signalBufferOperation_Label);
 
-			if (tempValue && signalMessage.IpcShutdownActive && eventMessage.IpcShutdownActive)
+			if (relayClosed && signalMessage.IpcShutdownActive && eventMessage.IpcShutdownActive)
 				textFootRelay = AppData.SignalRelayTextFootArea(ref contentByteSize, AppData.languageItem[Config.langaugeActive].signalIpcShutdown_Label);
 
-			if (tempValue && signalMessage.BufferModeNotPossible && eventMessage.BufferModeNotPossible)
+			if (relayClosed && signalMessage.BufferModeNotPossible && eventMessage.BufferModeNotPossible)
 				textFootRelay = AppData.SignalRelayTextFootArea(ref contentByteSize, AppData.languageItem[Config.langaugeActive].signalBufferModeNotPossible_Label);
 
-			if (tempValue && signalMessage.BufferVoltageLow && eventMessage.BufferVoltageLow)
+			if (relayClosed && signalMessage.BufferVoltageLow && eventMessage.BufferVoltageLow)
 				textFootRelay = AppData.SignalRelayTextFootArea(ref contentByteSize, AppData.languageItem[Config.langaugeActive].signalStorageVoltageLow_Label);
 
-			if (tempValue && signalMessage.BufferCapacityLess85Percent && eventMessage.BufferCapacityLess85Percent)
+			if (relayClosed && signalMessage.BufferCapacityLess85Percent && eventMessage.BufferCapacityLess85Percent)
 				textFootRelay = AppData.SignalRelayTextFootArea(ref contentByteSize, AppData.languageItem[Config.langaugeActive].signalStorageLess85Percent_Label);
 
-			if (tempValue && signalMessage.LifetimeExpired && eventMessage.LifetimeExpired)
+			if (relayClosed && signalMessage.LifetimeExpired && eventMessage.LifetimeExpired)
 				textFootRelay = AppData.SignalRelayTextFootArea(ref contentByteSize, AppData.languageItem[Config.langaugeActive].signalLiftimeWarningStorage_Label);
 
-			if (tempValue && signalMessage.OutputIsOff && eventMessage.OutputIsOff)
+			if (relayClosed && signalMessage.OutputIsOff && eventMessage.OutputIsOff)
 				textFootRelay = AppData.SignalRelayTextFootArea(ref contentByteSize, AppData.languageItem[Config.langaugeActive].signalOutputIsOff_Label);
 
-			if (tempValue && signalMessage.FuseMode && eventMessage.FuseMode)
+			if (relayClosed && signalMessage.FuseMode && eventMessage.FuseMode)
 				textFootRelay = AppData.SignalRelayTextFootArea(ref contentByteSize, AppData.languageItem[Config.langaugeActive].signalFuseMode_Label);
 
-			if (tempValue && signalMessage.HiccupMode && eventMessage.HiccupMode)
+			if (relayClosed && signalMessage.HiccupMode && eventMessage.HiccupMode)
 				textFootRelay = AppData.SignalRelayTextFootArea(ref contentByteSize, AppData.languageItem[Config.langaugeActive].signalHiccupMode_Label);
 
-			if (tempValue && signalMessage.OverCurrent && eventMessage.OverCurrent)
+			if (relayClosed && signalMessage.OverCurrent && eventMessage.OverCurrent)
 				textFootRelay = AppData.SignalRelayTextFootArea(ref contentByteSize, AppData.languageItem[Config.langaugeActive].signalOvercuurent_Label);
 
-			if (tempValue && signalMessage.SaveMode && eventMessage.SaveMode)
+			if (relayClosed && signalMessage.SaveMode && eventMessage.SaveMode)
 				textFootRelay = AppData.SignalRelayTextFootArea(ref contentByteSize, AppData.languageItem[Config.langaugeActive].signalSaveMode);
 
-			if (tempValue && signalMessage.ChargingMode && eventMessage.ChargingMode)
+			if (relayClosed && signalMessage.ChargingMode && eventMessage.ChargingMode)
 				textFootRelay = AppData.SignalRelayTextFootArea(ref contentByteSize, AppData.languageItem[Config.langaugeActive].onlyChargerMode);
 
-			if (tempValue && signalMessage.InputVoltageError && eventMessage.InputVoltageError)
+			if (relayClosed && signalMessage.InputVoltageError && eventMessage.InputVoltageError)
 				textFootRelay = AppData.SignalRelayTextFootArea(ref contentByteSize, AppData.languageItem[Config.langaugeActive].signalInputVoltageFail_Label);
 
-            if (tempValue && signalMessage.deepDischargeProtection && eventMessage.deepDischargeProtection)
+            if (relayClosed && signalMessage.deepDischargeProtection && eventMessage.deepDischargeProtection)
                 textFootRelay = AppData.SignalRelayTextFootArea(ref contentByteSize, AppData.languageItem[Config.langaugeActive].deepDischargeProtectionLabel);
 
-            if (tempValue && signalMessage.shutdownDelayMode && eventMessage.shutdownDelayMode)
+            if (relayClosed && signalMessage.shutdownDelayMode && eventMessage.shutdownDelayMode)
                 textFootRelay = AppData.SignalRelayTextFootArea(ref contentByteSize, AppData.languageItem[Config.langaugeActive].shutdownMode);
 
 
-            if (tempValue && signalMessage.IpcShutdownIdleMode && eventMessage.IpcShutdownIdleMode)
+            if (relayClosed && signalMessage.IpcShutdownIdleMode && eventMessage.IpcShutdownIdleMode)
                 textFootRelay = AppData.SignalRelayTextFootArea(ref contentByteSize, AppData.languageItem[Config.langaugeActive].ipcIdleTime_Label);
 
             switchText = textFootRelay;

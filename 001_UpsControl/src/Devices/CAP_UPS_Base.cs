@@ -115,11 +115,11 @@ namespace UpsControl.Devices
             [FieldOffset(0)]
             public uint controlValue;   
 
-            public bool fuseMode_reset         => GetBit(0);  
-            public bool fuseMode              => GetBit(1);  
-            public bool enable_ipcMode        => GetBit(2);  
-            public bool enable_topBoostMode   => GetBit(3);  
-            public bool enable_powerBoostMode => GetBit(4);  
+            public bool fuseMode_reset         => GetBit((int)ControlMessageBits.fuseModeRestBit);  
+            public bool fuseMode              => GetBit((int)ControlMessageBits.fuseModeBit);  
+            public bool enable_ipcMode        => GetBit((int)ControlMessageBits.ipcModeBit);  
+            public bool enable_topBoostMode   => GetBit((int)ControlMessageBits.topBoostBit);  
+            public bool enable_powerBoostMode => GetBit((int)ControlMessageBits.powerBoostBit);  
             
 			private bool GetBit(int position)
             {
@@ -275,11 +275,11 @@ namespace UpsControl.Devices
             {
                 tmpVal = AppData.SetBit(ReceiveFromDevice.controlMessage.intVal, VisuBuffer.overloadCheckBox[pos].eventNm, VisuBuffer.overloadCheckBox[pos].isChecked);
                 ReceiveFromDevice.controlMessage.intVal = tmpVal;
-                VisuBuffer.overloadCheckBox[pos + 1].isChecked = VisuBuffer.overloadCheckBox[pos].isChecked == true ? false : true;
+                VisuBuffer.overloadCheckBox[pos + 1].isChecked = !VisuBuffer.overloadCheckBox[pos].isChecked;
             }
             else if (VisuBuffer.overloadCheckBox[pos].eventNm == (int)OverloadDummyBits.fuseHiccup)
             {
-                VisuBuffer.overloadCheckBox[pos - 1].isChecked = VisuBuffer.overloadCheckBox[pos].isChecked == true ? false : true;
+                VisuBuffer.overloadCheckBox[pos - 1].isChecked = !VisuBuffer.overloadCheckBox[pos].isChecked;
                 // Hiccup has no bit of its own. It is stored as the inverse of the fuse-mode bit.
                 tmpVal = AppData.SetBit(ReceiveFromDevice.controlMessage.intVal, VisuBuffer.overloadCheckBox[pos - 1].eventNm, VisuBuffer.overloadCheckBox[pos - 1].isChecked);
                 ReceiveFromDevice.controlMessage.intVal = tmpVal;
@@ -370,7 +370,7 @@ namespace UpsControl.Devices
 			}
 		}
 
-		protected virtual string SetTowerBoostLabel()
+		protected virtual string SetTopBoostLabel()
 		{
 			return AppData.languageItem[Config.langaugeActive].topBoost + " 100 A";
 		}
@@ -403,7 +403,7 @@ namespace UpsControl.Devices
 		/// </summary>
 		protected virtual void Init_OverloadBehavior()
         {
-            VisuBuffer.overloadCheckBox.Add(new CheckBoxParameter { eventNm = (int)ControlMessageBits.topBoostBit, labelText = SetTowerBoostLabel, isEnabled = false, SetParameterFunction = SetDeviceControlOverload });
+            VisuBuffer.overloadCheckBox.Add(new CheckBoxParameter { eventNm = (int)ControlMessageBits.topBoostBit, labelText = SetTopBoostLabel, isEnabled = false, SetParameterFunction = SetDeviceControlOverload });
             VisuBuffer.overloadCheckBox.Add(new CheckBoxParameter { eventNm = (int)ControlMessageBits.powerBoostBit, labelText = SetPowerBoostLabel, isEnabled = false, SetParameterFunction = SetDeviceControlOverload });
             VisuBuffer.overloadCheckBox.Add(new CheckBoxParameter { eventNm = (int)OverloadDummyBits.overcurrent, labelText = SetOverCurrentLabel, isEnabled = false, SetParameterFunction = SetDeviceControlOverload });
             VisuBuffer.overloadCheckBox.Add(new CheckBoxParameter { eventNm = (int)ControlMessageBits.fuseModeBit, labelText = SetFuseModeLabel, isEnabled = false, SetParameterFunction = SetDeviceControlOverload });
@@ -784,15 +784,13 @@ namespace UpsControl.Devices
         {
             // Only one IPC entry exists, and its eventNm is 2, which is the ipcModeBit of the
             // control word.
-            var pos = 0;
-            uint tmpVal = AppData.SetBit(ReceiveFromDevice.controlMessage.intVal, VisuBuffer.ipc[pos].eventNm, VisuBuffer.ipcMode);
-            ReceiveFromDevice.controlMessage.intVal = tmpVal;
+            ReceiveFromDevice.controlMessage.intVal = AppData.SetBit(ReceiveFromDevice.controlMessage.intVal, VisuBuffer.ipc[0].eventNm, VisuBuffer.ipcMode);
             return true;
         }
 
 		protected virtual void Init_Ipc()
         {
-            VisuBuffer.ipc.Add(new IpcParameter { eventNm = 2, SetParameterFunction = SetDeviceControlIpc });
+            VisuBuffer.ipc.Add(new IpcParameter { eventNm = (int)ControlMessageBits.ipcModeBit, SetParameterFunction = SetDeviceControlIpc });
         }
 
 		// Storage Manager
@@ -804,12 +802,10 @@ namespace UpsControl.Devices
 		protected virtual void InitChargeCurrent()
 		{
 			var limitValues = new List<string>();
-			var labelText = String.Empty;
 			// Charge current choices run from 0.5 A to 3.0 A in 0.5 A steps, 6 entries.
 			for (var value = 0.5; value <= 3.0; value = value + 0.5)
 			{
-				labelText = value.ToString("F1") + "A";
-				limitValues.Add(labelText);
+				limitValues.Add(value.ToString("F1") + "A");
 			}
 			rowNmLeft++;
 			VisuBuffer.parameterGeneralPageLeft.Add(new Parameters
@@ -862,8 +858,7 @@ namespace UpsControl.Devices
 					double value = ReceiveFromDevice.cellVoltage1.intVal;
 					value = value / 100;
 					value = Math.Round(value, 1);
-					var rawPos = slider.Name.Replace("sliderName_Left", "");
-					var pos = Convert.ToInt16(rawPos);
+					var pos = Convert.ToInt16(slider.Name.Replace("sliderName_Left", ""));
 					if (pos < 0)
 						return;
 					for (var i = 0; i < VisuBuffer.parameterGeneralPageLeft[pos].limitDoubleValues.Count; i++)
@@ -989,7 +984,7 @@ namespace UpsControl.Devices
 		// Rückmeldungen vom MasterModul
 		protected virtual string EventMessageDecoder(uint val)
         {
-            var eventMessage = String.Empty;
+            var eventText = String.Empty;
             standby = false;
             this.eventMessage.eventValue = val;
 
@@ -997,31 +992,31 @@ namespace UpsControl.Devices
             // warning is appended to footerStatus2 in UpdateValues instead.
             if (this.eventMessage.OverCellVoltage)
             {
-                eventMessage = "";
+                eventText = "";
             }
 			else if (this.eventMessage.InputVoltageError)
 			{
-				eventMessage = AppData.languageItem[Config.langaugeActive].signalInputVoltageFail_Label;
+				eventText = AppData.languageItem[Config.langaugeActive].signalInputVoltageFail_Label;
 			}
 			else if (this.eventMessage.IpcShutdownIdleMode)
 			{
-				eventMessage = AppData.languageItem[Config.langaugeActive].ipcIdleMode;
+				eventText = AppData.languageItem[Config.langaugeActive].ipcIdleMode;
 			}
 			else if (this.eventMessage.NetMode)
 			{
-				eventMessage = AppData.languageItem[Config.langaugeActive].signalMainOperation_Label;
+				eventText = AppData.languageItem[Config.langaugeActive].signalMainOperation_Label;
 			}
 			else if (this.eventMessage.BufferMode)
 			{
-				eventMessage = AppData.languageItem[Config.langaugeActive].signalBufferOperation_Label;
+				eventText = AppData.languageItem[Config.langaugeActive].signalBufferOperation_Label;
 			}
 			else if (this.eventMessage.FuseMode)
 			{
-				eventMessage = AppData.languageItem[Config.langaugeActive].overloadBehavior_FuseMode;
+				eventText = AppData.languageItem[Config.langaugeActive].overloadBehavior_FuseMode;
 			}
 			else if (this.eventMessage.HiccupMode)
 			{
-				eventMessage = AppData.languageItem[Config.langaugeActive].overloadBehavior_HiccupMode;
+				eventText = AppData.languageItem[Config.langaugeActive].overloadBehavior_HiccupMode;
 			}
 
 			// The PC shutdown flag follows idle mode or buffer mode, even when only the bracketed
@@ -1038,7 +1033,7 @@ namespace UpsControl.Devices
                 // eventValue is unsigned, so "<= 0" only matches 0.
                 if (this.eventMessage.eventValue <= 0 || (!this.eventMessage.NetMode && !this.eventMessage.BufferMode) || VisuBuffer.offlineMode == true)
                 {
-                    eventMessage = AppData.languageItem[Config.langaugeActive].standby;
+                    eventText = AppData.languageItem[Config.langaugeActive].standby;
                     standby = true;//rote LED anzeigen
                 }
             }
@@ -1046,24 +1041,24 @@ namespace UpsControl.Devices
 			// Constant Current Mode
 			if (this.eventMessage.ConstantCurrentMode)
 			{
-				eventMessage = eventMessage + " [" + AppData.languageItem[Config.langaugeActive].constantCurrentMode + "]";
+				eventText = eventText + " [" + AppData.languageItem[Config.langaugeActive].constantCurrentMode + "]";
 			}
 			else if (this.eventMessage.IpcShutdownActive)
 			{
-				eventMessage = eventMessage + " [" + AppData.languageItem[Config.langaugeActive].ipcSettungsSystem_Button + "]";
+				eventText = eventText + " [" + AppData.languageItem[Config.langaugeActive].ipcSettungsSystem_Button + "]";
 			}
 			if (this.eventMessage.IpcShutdownDelayMode)
 			{
-				eventMessage = eventMessage + " [" + AppData.languageItem[Config.langaugeActive].ipcDelayMode + "]";
+				eventText = eventText + " [" + AppData.languageItem[Config.langaugeActive].ipcDelayMode + "]";
 			}
 
-			VisuBuffer.eventMessage = eventMessage;
+			VisuBuffer.eventMessage = eventText;
 
             if (Config.developMode)
             {
-                eventMessage = eventMessage + " [Event=" + val.ToString() + "]";
+                eventText = eventText + " [Event=" + val.ToString() + "]";
             }
-            return eventMessage;
+            return eventText;
         }
 
 		protected virtual void StatusDecoder(uint val)
@@ -1372,67 +1367,67 @@ namespace UpsControl.Devices
 		/// </summary>
 		protected virtual void SignalRelayDecoder(int portNm, uint portValue, bool relayContactClosed, ref string switchImage, ref string switchText)
         {
-            EventMessage eventMessage = new EventMessage { eventValue = portValue };
+            EventMessage signalMessage = new EventMessage { eventValue = portValue };
             bool relayClosed = relayContactClosed;
             string reasons = string.Empty;
             byte lastTextIndex = 0;
 			// The image shows the physical contact state, while the reasons use the state after
 			// inversion.
 			switchImage = (relayContactClosed ? Config.switchOnImage : Config.switchOffImage);
-			if (eventMessage.InvertedLogic == true)
+			if (signalMessage.InvertedLogic == true)
 			{
 				relayClosed = !relayClosed;
 			}
 
-            if (relayClosed && eventMessage.NetMode && this.eventMessage.NetMode)
+            if (relayClosed && signalMessage.NetMode && this.eventMessage.NetMode)
             {
                 reasons = AppData.SignalRelayTextFootArea(ref lastTextIndex, AppData.languageItem[Config.langaugeActive].signalMainOperation_Label);
             }
-            if (relayClosed && eventMessage.IpcShutdownActive && this.eventMessage.IpcShutdownActive)
+            if (relayClosed && signalMessage.IpcShutdownActive && this.eventMessage.IpcShutdownActive)
             {
                 reasons = AppData.SignalRelayTextFootArea(ref lastTextIndex, AppData.languageItem[Config.langaugeActive].signalIpcShutdown_Label);
             }
-            if (relayClosed && eventMessage.BufferMode && this.eventMessage.BufferMode)
+            if (relayClosed && signalMessage.BufferMode && this.eventMessage.BufferMode)
             {
                 reasons = AppData.SignalRelayTextFootArea(ref lastTextIndex, AppData.languageItem[Config.langaugeActive].signalBufferOperation_Label);
             }
-            if (relayClosed && eventMessage.InputVoltageError && this.eventMessage.InputVoltageError)
+            if (relayClosed && signalMessage.InputVoltageError && this.eventMessage.InputVoltageError)
             {
                 reasons = AppData.SignalRelayTextFootArea(ref lastTextIndex, AppData.languageItem[Config.langaugeActive].signalInputVoltageFail_Label);
             }
-            if (relayClosed && eventMessage.BufferModeNotPossible && this.eventMessage.BufferModeNotPossible)
+            if (relayClosed && signalMessage.BufferModeNotPossible && this.eventMessage.BufferModeNotPossible)
             {
                 reasons = AppData.SignalRelayTextFootArea(ref lastTextIndex, AppData.languageItem[Config.langaugeActive].signalBufferModeNotPossible_Label);
             }
-            if (relayClosed && eventMessage.OutputIsOff && this.eventMessage.OutputIsOff)
+            if (relayClosed && signalMessage.OutputIsOff && this.eventMessage.OutputIsOff)
             {
                 reasons = AppData.SignalRelayTextFootArea(ref lastTextIndex, AppData.languageItem[Config.langaugeActive].signalOutputIsOff_Label);
             }
-            if (relayClosed && eventMessage.BufferVoltageLow && this.eventMessage.BufferVoltageLow)
+            if (relayClosed && signalMessage.BufferVoltageLow && this.eventMessage.BufferVoltageLow)
             {
                 reasons = AppData.SignalRelayTextFootArea(ref lastTextIndex, AppData.languageItem[Config.langaugeActive].signalStorageVoltageLow_Label);
             }
-            if (relayClosed && eventMessage.BufferCapacityLess85Percent && this.eventMessage.BufferCapacityLess85Percent)
+            if (relayClosed && signalMessage.BufferCapacityLess85Percent && this.eventMessage.BufferCapacityLess85Percent)
             {
                 reasons = AppData.SignalRelayTextFootArea(ref lastTextIndex, AppData.languageItem[Config.langaugeActive].signalStorageLess85Percent_Label);
             }
-            if (relayClosed && eventMessage.FuseMode && this.eventMessage.FuseMode)
+            if (relayClosed && signalMessage.FuseMode && this.eventMessage.FuseMode)
             {
                 reasons = AppData.SignalRelayTextFootArea(ref lastTextIndex, AppData.languageItem[Config.langaugeActive].signalFuseMode_Label);
             }
-            if (relayClosed && eventMessage.HiccupMode && this.eventMessage.HiccupMode)
+            if (relayClosed && signalMessage.HiccupMode && this.eventMessage.HiccupMode)
             {
                 reasons = AppData.SignalRelayTextFootArea(ref lastTextIndex, AppData.languageItem[Config.langaugeActive].signalHiccupMode_Label);
             }
-            if (relayClosed && eventMessage.LifetimeExpired && this.eventMessage.LifetimeExpired)
+            if (relayClosed && signalMessage.LifetimeExpired && this.eventMessage.LifetimeExpired)
             {
                 reasons = AppData.SignalRelayTextFootArea(ref lastTextIndex, AppData.languageItem[Config.langaugeActive].signalLiftimeWarningStorage_Label);
             }
-            if (relayClosed && eventMessage.ConstantCurrentMode && this.eventMessage.ConstantCurrentMode)
+            if (relayClosed && signalMessage.ConstantCurrentMode && this.eventMessage.ConstantCurrentMode)
             {
                 reasons = AppData.SignalRelayTextFootArea(ref lastTextIndex, AppData.languageItem[Config.langaugeActive].constantCurrentMode);
             }
-            if (relayClosed && eventMessage.StateOfChargeMonitoring && this.eventMessage.StateOfChargeMonitoring)
+            if (relayClosed && signalMessage.StateOfChargeMonitoring && this.eventMessage.StateOfChargeMonitoring)
             {
                 reasons = AppData.SignalRelayTextFootArea(ref lastTextIndex, AppData.languageItem[Config.langaugeActive].signalStateOfCharging_Label);
             }
@@ -1440,13 +1435,13 @@ namespace UpsControl.Devices
 
 			// Row 0 of each relay list is the inversion checkbox. Rows 1..eventsCount mirror mask
 			// bits 0..eventsCount-1, matching the order built in Init_Signals.
-			VisuBuffer.relaySignal[portNm][0].isChecked = eventMessage.InvertedLogic;
+			VisuBuffer.relaySignal[portNm][0].isChecked = signalMessage.InvertedLogic;
 			for (var i = 0; i < eventsCount; i++)
             {
 				if (portNm >= 0 && portNm < VisuBuffer.relaySignal.Length && i >= 0 && (i + 1) < VisuBuffer.relaySignal[portNm].Count)
 				{
 					// Sicherer Zugriff
-					VisuBuffer.relaySignal[portNm][i + 1].isChecked = (eventMessage.eventValue & (1 << i)) != 0;
+					VisuBuffer.relaySignal[portNm][i + 1].isChecked = (signalMessage.eventValue & (1 << i)) != 0;
 				}
 			}
 
@@ -1476,8 +1471,6 @@ namespace UpsControl.Devices
 		protected virtual void SignalRelays()
         {
             var contactClosed = false;
-            string switchImage = string.Empty;
-            string switchText = string.Empty;
             for (var portNm = 0; portNm < VisuBuffer.signalRelaysCount; portNm++)
             {
                 if (portNm == 0)

@@ -47,7 +47,7 @@ namespace UpsControl.Devices
         /// <summary>
         /// The amperes are part of the label text and are not read from the device.
         /// </summary>
-        protected override string SetTowerBoostLabel() { return AppData.languageItem[Config.langaugeActive].topBoost + " 25 A"; }
+        protected override string SetTopBoostLabel() { return AppData.languageItem[Config.langaugeActive].topBoost + " 25 A"; }
         protected override string SetPowerBoostLabel() { return AppData.languageItem[Config.langaugeActive].powerBoost + " 15 A"; }
         protected override string SetOverCurrentLabel() { return AppData.languageItem[Config.langaugeActive].overloadBehavior_legend_over_current + " 11 A"; }
 

@@ -38,7 +38,7 @@ namespace UpsControl.Devices
             return !eventMessage.InputVoltageError;
         }
 
-        protected override string SetTowerBoostLabel() { return AppData.languageItem[Config.langaugeActive].topBoost + " 50 A"; }
+        protected override string SetTopBoostLabel() { return AppData.languageItem[Config.langaugeActive].topBoost + " 50 A"; }
         protected override string SetPowerBoostLabel() { return AppData.languageItem[Config.langaugeActive].powerBoost + " 30 A"; }
         protected override string SetOverCurrentLabel() { return AppData.languageItem[Config.langaugeActive].overloadBehavior_legend_over_current + " 22 A"; }
 

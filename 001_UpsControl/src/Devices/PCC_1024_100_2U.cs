@@ -38,7 +38,7 @@ namespace UpsControl.Devices
         /// <summary>
         /// An empty label, since top boost is not offered on this model.
         /// </summary>
-        protected override string SetTowerBoostLabel() { return ""; }
+        protected override string SetTopBoostLabel() { return ""; }
         protected override string SetPowerBoostLabel() { return AppData.languageItem[Config.langaugeActive].powerBoost + " 15 A"; }
         protected override string SetOverCurrentLabel() { return AppData.languageItem[Config.langaugeActive].overloadBehavior_legend_over_current + " 11 A"; }
 

@@ -95,7 +95,7 @@ namespace UpsControl.Devices
             }
         }
 
-        protected override string SetTowerBoostLabel() { return AppData.languageItem[Config.langaugeActive].topBoost + " 33 A"; }
+        protected override string SetTopBoostLabel() { return AppData.languageItem[Config.langaugeActive].topBoost + " 33 A"; }
         protected override string SetPowerBoostLabel() { return AppData.languageItem[Config.langaugeActive].powerBoost + " 28 A"; }
         protected override string SetOverCurrentLabel() { return AppData.languageItem[Config.langaugeActive].overloadBehavior_legend_over_current + " 22 A"; }
     }

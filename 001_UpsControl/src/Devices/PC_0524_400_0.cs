@@ -90,7 +90,7 @@ namespace UpsControl.Devices
             }
         }
 
-        protected override string SetTowerBoostLabel() { return AppData.languageItem[Config.langaugeActive].topBoost + " 100 A"; }
+        protected override string SetTopBoostLabel() { return AppData.languageItem[Config.langaugeActive].topBoost + " 100 A"; }
         protected override string SetPowerBoostLabel() { return AppData.languageItem[Config.langaugeActive].powerBoost + " 60 A"; }
         protected override string SetOverCurrentLabel() { return AppData.languageItem[Config.langaugeActive].overloadBehavior_legend_over_current + " 40 A"; }
 
@@ -107,7 +107,7 @@ namespace UpsControl.Devices
             {
                 guiRowNm = rowNmLeft,
                 labelText = OprationMode_12V_Label,
-                eventNm = 15,
+                eventNm = (int)ControlMessageBits.operationMode12VoltBit,
                 limitType = "checkbox",
                 limitValues = value,
                 SetParameterFunction = SetCheckBox_controlMessage,
