@@ -25,7 +25,7 @@ namespace UpsControl
 
             this.Page.Background = Config.upsBackgroundParameterColor;
 
-            this.Page.IsEnabled = (Config.specialistMode || Config.developMode) ? true : false;
+            this.Page.IsEnabled = Config.specialistMode || Config.developMode;
 
             this.AppDeviceSettingsTitle.FontFamily = Config.upsFontStandard;
             this.AppDeviceSettingsTitle.Foreground = Config.upsTextColorStandard;
@@ -114,15 +114,12 @@ namespace UpsControl
         /// </summary>
         private void ExportAppSettings()
         {
-            string? TempFullPath;
-
             var dialog = new OpenFolderDialog();
             dialog.Title = AppData.languageItem[Config.langaugeActive].textBackupFile;
 
             if (dialog.ShowDialog() == true)
             {
-                TempFullPath = dialog.FolderName;
-                AppData.exportAppParameters = TempFullPath;
+                AppData.exportAppParameters = dialog.FolderName;
             }
         }
 
@@ -132,22 +129,18 @@ namespace UpsControl
         /// </summary>
         private void ImportAppSettings()
         {
-            string? TempFilePath;
-            MessageBoxResult messageResS;
-
-            OpenFileDialog OpenFileDialog1 = new OpenFileDialog();
+            OpenFileDialog fileDialog = new OpenFileDialog();
             // Set the title of the dialog box.
-            OpenFileDialog1.Title = AppData.languageItem[Config.langaugeActive].restoreCustomSettings_Label;
+            fileDialog.Title = AppData.languageItem[Config.langaugeActive].restoreCustomSettings_Label;
             // Set filters for the dialog box.
-            OpenFileDialog1.Filter = "(*.*)|*.*";
+            fileDialog.Filter = "(*.*)|*.*";
 
-            if (OpenFileDialog1.ShowDialog() == true)
+            if (fileDialog.ShowDialog() == true)
             {
-                messageResS = MessageBox.Show(AppData.languageItem[Config.langaugeActive].setParameterSettings_Label, AppData.languageItem[Config.langaugeActive].restoreCustomSettings_Label, MessageBoxButton.OKCancel, MessageBoxImage.Question);
+                MessageBoxResult messageResS = MessageBox.Show(AppData.languageItem[Config.langaugeActive].setParameterSettings_Label, AppData.languageItem[Config.langaugeActive].restoreCustomSettings_Label, MessageBoxButton.OKCancel, MessageBoxImage.Question);
                 if (messageResS == MessageBoxResult.OK)
                 {
-                    TempFilePath = OpenFileDialog1.FileName;
-                    AppData.importAppParameters = TempFilePath;
+                    AppData.importAppParameters = fileDialog.FileName;
                 }
             }
         }

@@ -53,12 +53,12 @@ namespace UpsControl
             IpcModusLabel.FontSize = Config.upsFontStandardSize;
             IpcModusLabel.FontWeight = Config.parameter_labelFontWeight;
 
-            string svgFile = System.IO.Path.Combine(Config.imagesPath, "ipc", "UIn.png");
-            UinSignalSymbol.Source = AppData.LoadImage(svgFile);
-            svgFile = System.IO.Path.Combine(Config.imagesPath, "ipc", "Uout.png");
-            UoutSignalSymbol.Source = AppData.LoadImage(svgFile);
-            svgFile = System.IO.Path.Combine(Config.imagesPath, "ipc", "signal.png");
-            SignalSymbol.Source = AppData.LoadImage(svgFile);
+            string imageFile = System.IO.Path.Combine(Config.imagesPath, "ipc", "UIn.png");
+            UinSignalSymbol.Source = AppData.LoadImage(imageFile);
+            imageFile = System.IO.Path.Combine(Config.imagesPath, "ipc", "Uout.png");
+            UoutSignalSymbol.Source = AppData.LoadImage(imageFile);
+            imageFile = System.IO.Path.Combine(Config.imagesPath, "ipc", "signal.png");
+            SignalSymbol.Source = AppData.LoadImage(imageFile);
 
             IpcLabel.FontFamily = Config.upsFontStandard;
             IpcLabel.Foreground = Config.upsTextColorStandard;
@@ -80,8 +80,8 @@ namespace UpsControl
             IpcShutdownTitleLabel.Foreground = Config.upsTextColorStandard;
             IpcShutdownTitleLabel.FontSize = Config.upsFontStandardSize;
             IpcShutdownTitleLabel.FontWeight = Config.parameter_labelFontWeight;
-            svgFile = System.IO.Path.Combine(Config.imagesPath, "ipc", "IPC.png");
-            IpcSymbol.Source = AppData.LoadImage(svgFile);
+            imageFile = System.IO.Path.Combine(Config.imagesPath, "ipc", "IPC.png");
+            IpcSymbol.Source = AppData.LoadImage(imageFile);
 
             PcTitleLabel.FontFamily = Config.upsFontStandard;
             PcTitleLabel.Foreground = Config.upsTextColorStandard;
@@ -95,8 +95,8 @@ namespace UpsControl
             PcFastStartLabel.Foreground = Config.upsTextColorStandard;
             PcFastStartLabel.FontSize = Config.upsFontStandardSize;
             PcFastStartLabel.FontWeight = Config.parameter_labelFontWeight;
-            svgFile = System.IO.Path.Combine(Config.imagesPath, "ipc", "PC.png");
-            PcSymbol.Source = AppData.LoadImage(svgFile);
+            imageFile = System.IO.Path.Combine(Config.imagesPath, "ipc", "PC.png");
+            PcSymbol.Source = AppData.LoadImage(imageFile);
 
             CreateNewParameterFields();
             UpdateNewLanguage();
@@ -142,31 +142,31 @@ namespace UpsControl
             // With this array empty, only specialist or develop mode decides whether a control
             // accepts clicks.
             Control[] excludeControl = {};
-            foreach (Control mWindow in Page.Children.OfType<Control>())
+            foreach (Control mControl in Page.Children.OfType<Control>())
             {
                 // Labels are skipped so they always keep full opacity and never swallow clicks.
-                if (mWindow is Label) { continue; }
-                if (excludeControl.Contains(mWindow) || (Config.specialistMode | Config.developMode))
+                if (mControl is Label) { continue; }
+                if (excludeControl.Contains(mControl) || (Config.specialistMode | Config.developMode))
                 {
-                    mWindow.IsEnabled = true;
-                    mWindow.Opacity = 1.0;
-                    mWindow.PreviewMouseDown -= new MouseButtonEventHandler(ClickEvent);
-                    mWindow.PreviewKeyDown -= new KeyEventHandler(ClickEvent);
+                    mControl.IsEnabled = true;
+                    mControl.Opacity = 1.0;
+                    mControl.PreviewMouseDown -= new MouseButtonEventHandler(ClickEvent);
+                    mControl.PreviewKeyDown -= new KeyEventHandler(ClickEvent);
                 }
                 else
                 {
                     // Outside specialist or develop mode, controls stay enabled but are dimmed to
                     // 0.3 and made click- and key-dead. They are not disabled, which means their tooltips
                     // keep working.
-                    mWindow.IsEnabled = true;
-                    mWindow.Opacity = 0.3;
+                    mControl.IsEnabled = true;
+                    mControl.Opacity = 0.3;
                     // The handler is removed before it is added so that repeated calls to
                     // UpdateValues leave it attached only once. Removal matches on target and
                     // method, so a new delegate instance still removes the old one.
-                    mWindow.PreviewMouseDown -= new MouseButtonEventHandler(ClickEvent);
-                    mWindow.PreviewKeyDown -= new KeyEventHandler(ClickEvent);
-                    mWindow.PreviewMouseDown += new MouseButtonEventHandler(ClickEvent);
-                    mWindow.PreviewKeyDown += new KeyEventHandler(ClickEvent);
+                    mControl.PreviewMouseDown -= new MouseButtonEventHandler(ClickEvent);
+                    mControl.PreviewKeyDown -= new KeyEventHandler(ClickEvent);
+                    mControl.PreviewMouseDown += new MouseButtonEventHandler(ClickEvent);
+                    mControl.PreviewKeyDown += new KeyEventHandler(ClickEvent);
                 }
             }
 

@@ -129,14 +129,14 @@ namespace UpsControl
             // constructor; access is limited per control by the opacity and the click blocker
             // below.
             Page.IsEnabled = true;// page is enable at all Times! - its only a buffer
-            Control[] runningModifyContent = { };
+            Control[] exceptionControls = { };
             foreach (var source in Page.Children.OfType<Control>())                                                                     //  enable / disable
             {
                 // Labels are skipped so their text keeps full opacity and stays readable for every
                 // user.
                 if (!(source is Label))
                 {
-                    if (runningModifyContent.Contains(source) || Config.specialistMode || Config.developMode)        //  set content enable if not system online
+                    if (exceptionControls.Contains(source) || Config.specialistMode || Config.developMode)        //  set content enable if not system online
                     {
                         source.IsEnabled = true;
                         source.Opacity = 1;

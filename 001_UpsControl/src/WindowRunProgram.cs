@@ -314,14 +314,14 @@ namespace UpsControl
 
             // Controls listed here stay editable outside specialist mode. The list is currently
             // empty.
-            Control[] lockedControls = new Control[] { };
+            Control[] exceptionControls = new Control[] { };
 
             // Select
             foreach ( var item in Page.Children.OfType<Control>() )
             {
                 if ( item is not Label )
                 {
-                    if ( lockedControls.Contains (item) || Config.specialistMode | Config.developMode )
+                    if ( exceptionControls.Contains (item) || Config.specialistMode | Config.developMode )
                     {
                         item.IsEnabled = true;
                         item.Opacity = 1;
@@ -466,7 +466,7 @@ namespace UpsControl
             {
                 // XAML Tag values arrive as strings ("0", "1"), so they are parsed here rather
                 // than cast.
-                if ( cb.Tag is string value1 && int.TryParse( value1, out int progNr ) )
+                if ( cb.Tag is string tagText && int.TryParse( tagText, out int progNr ) )
                 {
                     if ( progNr >= Config.maxRunProgram )
                     {
@@ -523,7 +523,7 @@ namespace UpsControl
             if ( btn != null )
             {
                 int number = Convert.ToInt32( btn.Tag );
-                int iCount = 0;
+                int progNr = 0;
 
                 if ( number == 0 || number == 2 )
                 {
@@ -536,11 +536,11 @@ namespace UpsControl
                     {
                         TextBox[] textBoxArray = new TextBox[] { runProgPath0_TextBox, runProgPath1_TextBox };
 
-                        if ( number == 0 ) iCount = 0;
-                        else if ( number == 2 ) iCount = 1;
+                        if ( number == 0 ) progNr = 0;
+                        else if ( number == 2 ) progNr = 1;
 
-                        Config.runProgramPath[iCount] = fileDialog.FileName;
-                        textBoxArray[iCount].Text = Config.runProgramPath[iCount];
+                        Config.runProgramPath[progNr] = fileDialog.FileName;
+                        textBoxArray[progNr].Text = Config.runProgramPath[progNr];
                         AppData.saveNewParameters = AppData.systemStarted;
                     }
                 }
@@ -550,9 +550,9 @@ namespace UpsControl
                     {
                         // Only tags 1 and 3 reach this point: 1 selects program 0, and 3 selects
                         // program 1.
-                        iCount = number == 1 ? 0 : 1;
+                        progNr = number == 1 ? 0 : 1;
 
-                        StartFile( Config.runProgramPath[iCount] );
+                        StartFile( Config.runProgramPath[progNr] );
                     }
 
                 }

@@ -453,7 +453,7 @@ namespace UpsControl
             }
 
             // Column 3 is the first column of the right half; column 2 is a fixed 20-wide gap.
-            int maxColumns = 3;
+            int firstRightColumn = 3;
 
             // titel
             if (VisuBuffer.parameterGeneralPageTitleRight[nr].labelText != null)
@@ -475,7 +475,7 @@ namespace UpsControl
                 // The row is taken from the left title list at the same index, so the right title
                 // list must not be longer than the left one.
                 Grid.SetRow(titleLabel, VisuBuffer.parameterGeneralPageTitleLeft[nr].guiRowNm);
-                Grid.SetColumn(titleLabel, maxColumns);
+                Grid.SetColumn(titleLabel, firstRightColumn);
                 Grid.SetColumnSpan(titleLabel, 5);
 
 
@@ -499,7 +499,7 @@ namespace UpsControl
                 RemoveElementsByName(titleBorder.Name);
 
                 Grid.SetRow(titleBorder, VisuBuffer.parameterGeneralPageTitleLeft[nr].guiRowNm);
-                Grid.SetColumn(titleBorder, maxColumns);
+                Grid.SetColumn(titleBorder, firstRightColumn);
                 Grid.SetColumnSpan(titleBorder, 5);
 
                 // anchor
@@ -530,7 +530,7 @@ namespace UpsControl
                         Grid.SetRow(subTitleLabel, VisuBuffer.parameterGeneralPageTitleLeft[nr].guiRowNm + 1);
                         // Sub-title x sits above relay check box x, which starts one column right
                         // of the title.
-                        Grid.SetColumn(subTitleLabel, maxColumns + 1 + x);
+                        Grid.SetColumn(subTitleLabel, firstRightColumn + 1 + x);
 
                         // anchor
                         Page.Children.Add(subTitleLabel);
@@ -628,7 +628,7 @@ namespace UpsControl
                     // label
                     if (child is Label label)
                     {
-                        if ((string)label.Name == $"label" + $"_Left{i}")
+                        if (label.Name == $"label" + $"_Left{i}")
                         {
                             label.Content = VisuBuffer.parameterGeneralPageLeft[i].labelText?.Invoke();
 
@@ -645,7 +645,7 @@ namespace UpsControl
                     // button
                     if (child is Button button)
                     {
-                        if ((string)button.Name == $"button" + $"_Left{i}")
+                        if (button.Name == $"button" + $"_Left{i}")
                         {
                             button.Content = VisuBuffer.parameterGeneralPageLeft[i].buttonText?.Invoke();
 
@@ -677,13 +677,13 @@ namespace UpsControl
                     sliderText = AppData.FindChild<TextBlock>(Page, sliderName);
                     if (sliderText != null)
                     {
-                        string name2 = $"{VisuBuffer.parameterGeneralPageLeft[i].limitType}" + "Name" + $"_Left{i}";
-                        var slider2 = AppData.FindChild<Slider>(Page, name2);
-                        if (slider2 != null)
+                        string sliderControlName = $"{VisuBuffer.parameterGeneralPageLeft[i].limitType}" + "Name" + $"_Left{i}";
+                        var slider = AppData.FindChild<Slider>(Page, sliderControlName);
+                        if (slider != null)
                         {
                             sliderText.Text = VisuBuffer.parameterGeneralPageLeft[i].sliderTextValue?.Invoke();
                             // Mode rights can only take away enabling, never add it.
-                            slider2.IsEnabled = slider2.IsEnabled && (Config.specialistMode || Config.developMode);
+                            slider.IsEnabled = slider.IsEnabled && (Config.specialistMode || Config.developMode);
                         }
                     }
                 }
@@ -693,7 +693,7 @@ namespace UpsControl
                 {
                     if (child is Label label)
                     {
-                        if ((string)label.Name == $"titleLabel" + $"_Left{i}")
+                        if (label.Name == $"titleLabel" + $"_Left{i}")
                         {
                             label.Content = VisuBuffer.parameterGeneralPageTitleLeft[i].labelText?.Invoke();
                         }
@@ -707,7 +707,7 @@ namespace UpsControl
                 {
                     if (child is Label label)
                     {
-                        if ((string)label.Name == $"titleLabel" + $"_Right{i}")
+                        if (label.Name == $"titleLabel" + $"_Right{i}")
                         {
                             label.Content = VisuBuffer.parameterGeneralPageTitleRight[i].labelText?.Invoke();
                         }
@@ -715,7 +715,7 @@ namespace UpsControl
                         // subtitle
                         for (int j = 0; j < VisuBuffer.parameterGeneralPageTitleRight[i].subLabelText.Count; j++)
                         {
-                            if ((string)label.Name == $"checkbox" + $"TitleLabel{j}" + $"_Right{i}")
+                            if (label.Name == $"checkbox" + $"TitleLabel{j}" + $"_Right{i}")
                             {
                                 label.Content = VisuBuffer.parameterGeneralPageTitleRight[i].subLabelText[j]?.Invoke();
                             }
@@ -728,7 +728,7 @@ namespace UpsControl
                     // label
                     if (child is Label label)
                     {
-                        if ((string)label.Name == "checkbox" + "SignalLabel" + $"_Right{i}")
+                        if (label.Name == "checkbox" + "SignalLabel" + $"_Right{i}")
                         {
                             // formatted output
                             label.Content = VisuBuffer.signalEvents[i].labelText?.Invoke();
@@ -949,7 +949,7 @@ namespace UpsControl
                     // combobox
                     if (child is ComboBox comboBox)
                     {
-                        if (((string)comboBox.Name == $"combobox" + $"_Left{i}"))
+                        if (comboBox.Name == $"combobox" + $"_Left{i}")
                         {
                             // cyclic transmit
                             VisuBuffer.parameterGeneralPageLeft[i].GetParameterFunction?.Invoke(comboBox);
@@ -961,18 +961,18 @@ namespace UpsControl
                     // textbox
                     if (child is TextBox textBox)
                     {
-                        if (((string)textBox.Name == $"textbox" + $"_Left{i}"))
+                        if (textBox.Name == $"textbox" + $"_Left{i}")
                         {
                             // cyclic transmit
                             VisuBuffer.parameterGeneralPageLeft[i].GetParameterFunction?.Invoke(textBox);
                         }
 
-                        else if ((string)textBox.Name == $"textbox" + $"actualValue_Left{i}")
+                        else if (textBox.Name == $"textbox" + $"actualValue_Left{i}")
                         {
                             VisuBuffer.parameterGeneralPageLeft[i].GetActualValueFunction?.Invoke(textBox);
                         }
 
-                        else if ((string)textBox.Name == $"slider" + $"actualSliderValue{i}")
+                        else if (textBox.Name == $"slider" + $"actualSliderValue{i}")
                         {
                             // Aufrufen der gespeicherten Funktion, die den Wert setzt
                             VisuBuffer.parameterGeneralPageLeft[i].GetActualValueFunction?.Invoke(textBox);
@@ -996,19 +996,19 @@ namespace UpsControl
                     {
                         // slider
                         string sliderName = "sliderName" + $"_Left{i}";
-                        var slider1 = AppData.FindChild<Slider>(Page, sliderName);
-                        if (slider1 != null)
+                        var slider = AppData.FindChild<Slider>(Page, sliderName);
+                        if (slider != null)
                         {
-                            VisuBuffer.parameterGeneralPageLeft[i].GetParameterFunction?.Invoke(slider1);
+                            VisuBuffer.parameterGeneralPageLeft[i].GetParameterFunction?.Invoke(slider);
 
 
-                            var name2 = $"{VisuBuffer.parameterGeneralPageLeft[i].limitType}" + "TextValueName" + $"_Left{i}";
-                            var slider2 = AppData.FindChild<TextBlock>(Page, name2);
-                            if (slider2 != null)
+                            var valueTextName = $"{VisuBuffer.parameterGeneralPageLeft[i].limitType}" + "TextValueName" + $"_Left{i}";
+                            var sliderValueText = AppData.FindChild<TextBlock>(Page, valueTextName);
+                            if (sliderValueText != null)
                             {
-                                slider2.Text = VisuBuffer.parameterGeneralPageLeft[i].sliderTextValue?.Invoke();
-                                slider1.IsEnabled = slider1.IsEnabled && (Config.specialistMode || Config.developMode);
-                                slider2.IsEnabled = slider1.IsEnabled;
+                                sliderValueText.Text = VisuBuffer.parameterGeneralPageLeft[i].sliderTextValue?.Invoke();
+                                slider.IsEnabled = slider.IsEnabled && (Config.specialistMode || Config.developMode);
+                                sliderValueText.IsEnabled = slider.IsEnabled;
                             }
                         }
                     }
@@ -1104,7 +1104,7 @@ namespace UpsControl
                 if (string.IsNullOrEmpty(selectedItem) == false)
                 {
                     // check
-                    if (UInt16.TryParse(selectedItem, out UInt16 deviceAdr) == false)
+                    if (UInt16.TryParse(selectedItem, out _) == false)
                     {
                         return;
                     }
@@ -1185,11 +1185,11 @@ namespace UpsControl
                 // row index and event number.
                 if (checkBox.Tag is int localNr)
                 {
-                    tag = (int)checkBox.Tag;
+                    tag = localNr;
                 }
-                else if (checkBox.Tag is (int signalNr, int itemNr))
+                else if (checkBox.Tag is (int rowNr, int eventNr))
                 {
-                    tag = signalNr;
+                    tag = rowNr;
                 }
                 // checkbox names
                 if ((checkBox.Name).Contains("checkbox") && (checkBox.Name).Contains("_Right_Signal"))
