@@ -22,10 +22,9 @@ namespace UpsControl
         protected override void OnStartup(StartupEventArgs e)
         {
             // Versuche, das Mutex zu erstellen.
-            bool createdNew;
             // The initial ownership flag and createdNew tell the first instance apart; the static
             // field keeps the mutex alive for the whole process lifetime.
-            mutex = new Mutex(true, appName, out createdNew);
+            mutex = new Mutex(true, appName, out bool createdNew);
             // A second instance hands focus to the first and exits before any window is created.
             if (!createdNew)
             {

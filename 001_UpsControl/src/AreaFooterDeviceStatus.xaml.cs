@@ -425,11 +425,9 @@ namespace UpsControl
         // set combobox enable
         private void DeviceComboboxEnable(bool val)
         {
-            Grid gridElement;
-
             // The template part is only found once the template is applied. Before that, FindName
             // returns null, and the colour is skipped until a later call.
-            gridElement = (Grid)DeviceStatusFooter_Devicename.Template.FindName("DeviceComboBoxElement", DeviceStatusFooter_Devicename);
+            Grid gridElement = (Grid)DeviceStatusFooter_Devicename.Template.FindName("DeviceComboBoxElement", DeviceStatusFooter_Devicename);
 
             if (gridElement != null)
             {

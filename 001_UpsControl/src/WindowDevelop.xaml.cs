@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Linq;
 using System.Windows.Controls;
 
 namespace UpsControl
@@ -23,31 +22,31 @@ namespace UpsControl
         public void UpdateValues()
         {
             // Empfangene Parameter anzeigen
-            string hexStr = string.Join(" ", DebugerValues.ewsDataRxValues.Select(s => s));
-            if (inputText != hexStr)
+            string rxLine = string.Join(" ", DebugerValues.ewsDataRxValues);
+            if (inputText != rxLine)
             {
                 if (this.lines.Count >= 60)
                 {
                     this.lines.RemoveAt(0);
                 }
-                this.lines.Add(hexStr);
+                this.lines.Add(rxLine);
                 LimitedTextBox.Text = string.Join("\n", this.lines);
 
                 // Absolutwert Parameter anzeigen
-                string hexStr2 = string.Join(" ", DebugerValues.absoluteDataValueRxValues.Select(s => s));
+                string absoluteLine = string.Join(" ", DebugerValues.absoluteDataValueRxValues);
                 // Compared against the previous receive line, not the previous absolute line, so
                 // the absolute values are logged whenever new receive data arrives.
-                if (inputText != hexStr2)
+                if (inputText != absoluteLine)
                 {
                     if (this.lines.Count >= 60)
                     {
                         this.lines.RemoveAt(0);
                     }
-                    this.lines.Add(hexStr2);
+                    this.lines.Add(absoluteLine);
                     LimitedTextBox.Text = string.Join("\n", this.lines);
                 }
             }
-            inputText = hexStr;
+            inputText = rxLine;
         }
     }
 }

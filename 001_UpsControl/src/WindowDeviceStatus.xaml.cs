@@ -21,7 +21,7 @@ namespace UpsControl
         private string subStorageArrowSymbol1Tmp = string.Empty;
         private string subStorageArrowSymbol2Tmp = string.Empty;
         private Point positionDeviceStatusSymbol;
-        private double rowHeight = 0;
+        private double lastDeviceStatusHeight = 0;
         private Stm32Flasher flasher = new();
         private bool fwUpdate_isRunning = false;
 
@@ -127,28 +127,28 @@ namespace UpsControl
                 double deviceStatusHeight = guiDeviceStatusSymbol.ActualHeight;
 
                 // Steuere Symbolposition in Abhängigkeit des Labels
-                double setget;
-                double setget2 = 0;
+                double offsetY;
+                double offsetX = 0;
                 if (deviceStatusHeight > 0)
                 {
                     // Input and output label margins depend only on the image height, so they are
                     // recomputed only when that height differs from the last pass stored in
-                    // rowHeight.
-                    if(rowHeight != deviceStatusHeight)
+                    // lastDeviceStatusHeight.
+                    if(lastDeviceStatusHeight != deviceStatusHeight)
                     { 
                         double refImageOriginalHeight = 523.25;
                         // The ratio terms cancel, so this is the image height divided by 4.6. For
                         // example, a height of 460 gives 100, and after subtracting half of a
                         // 26-pixel label the input label's top margin is 87.
-                        setget = deviceStatusHeight * (deviceStatusHeight / refImageOriginalHeight) / (4.6 * (deviceStatusHeight / refImageOriginalHeight));
-                        setget -= deviceInputLabel.ActualHeight / 2;
-                        setget2 = 5;
-                        deviceInputLabel.Margin = new Thickness(0, setget, setget2, 0);
+                        offsetY = deviceStatusHeight * (deviceStatusHeight / refImageOriginalHeight) / (4.6 * (deviceStatusHeight / refImageOriginalHeight));
+                        offsetY -= deviceInputLabel.ActualHeight / 2;
+                        offsetX = 5;
+                        deviceInputLabel.Margin = new Thickness(0, offsetY, offsetX, 0);
                         // The output label starts to the right of the image: its left margin is
                         // the image width plus the same 5-pixel gap used on the input label's
                         // right.
-                        setget2 += guiDeviceStatusSymbol.ActualWidth;
-                        deviceOutputLabel.Margin = new Thickness(setget2, setget, 0, 0);
+                        offsetX += guiDeviceStatusSymbol.ActualWidth;
+                        deviceOutputLabel.Margin = new Thickness(offsetX, offsetY, 0, 0);
                     }
 
                     positionDeviceStatusSymbol = guiDeviceStatusSymbol.TransformToAncestor(guiDeviceStatusSymbol).Transform(new Point(0, 0));
@@ -157,43 +157,43 @@ namespace UpsControl
                     // example, a width of 500 gives 60 by about 50.8.
                     guiStorageSymbol.Width = guiDeviceStatusSymbol.ActualWidth * 0.12;
                     guiStorageSymbol.Height = guiStorageSymbol.Width / 1.18;
-                    setget2 = 3;
+                    offsetX = 3;
                     // Centres the storage symbol horizontally on the image with a 3-pixel shift to
                     // the right. Vertically it sits a third of its own height below the image's
                     // middle.
-                    guiStorageSymbolPos.X = setget2 + (positionDeviceStatusSymbol.X + guiDeviceStatusSymbol.ActualWidth / 2 - guiStorageSymbol.Width / 2);
+                    guiStorageSymbolPos.X = offsetX + (positionDeviceStatusSymbol.X + guiDeviceStatusSymbol.ActualWidth / 2 - guiStorageSymbol.Width / 2);
                     guiStorageSymbolPos.Y = positionDeviceStatusSymbol.Y + guiDeviceStatusSymbol.ActualHeight / 2 + guiStorageSymbol.Height / 3;
-                    setget2 = guiStorageSymbolPos.X;
+                    offsetX = guiStorageSymbolPos.X;
                     // There are three placements for the storage label. Centred puts the label's
                     // one-third point on the symbol's middle. Left ends at the symbol's left
                     // half-width. Otherwise the label is centred one and a half symbol widths to
                     // the right.
                     if(VisuBuffer.moveCenter_deviceStorageLabel)
                     {
-                        setget2 += guiStorageSymbol.Width / 2;
-                        setget2 -= deviceStorageLabel.ActualWidth / 3;
+                        offsetX += guiStorageSymbol.Width / 2;
+                        offsetX -= deviceStorageLabel.ActualWidth / 3;
                     }
                     else
                     {
                         if (VisuBuffer.moveLeft_deviceStorageLabel)
                         {
-                            setget2 -= guiStorageSymbol.Width / 2;
+                            offsetX -= guiStorageSymbol.Width / 2;
                         }
                         else
                         {
-                            setget2 += guiStorageSymbol.Width + guiStorageSymbol.Width / 2;
+                            offsetX += guiStorageSymbol.Width + guiStorageSymbol.Width / 2;
                         }
-                        setget2 -= deviceStorageLabel.ActualWidth / 2;
+                        offsetX -= deviceStorageLabel.ActualWidth / 2;
                     }
                     // The label is vertically centred on the symbol's top edge.
-                    setget = guiStorageSymbolPos.Y - deviceStorageLabel.ActualHeight / 2;
-                    deviceStorageLabel.Margin = new Thickness(setget2, setget, 0, 0);
+                    offsetY = guiStorageSymbolPos.Y - deviceStorageLabel.ActualHeight / 2;
+                    deviceStorageLabel.Margin = new Thickness(offsetX, offsetY, 0, 0);
 
                     // The temperature label sits near the bottom-right corner: one 5.5th of the
                     // height above the bottom and one eighth of the width in from the right.
-                    setget = positionDeviceStatusSymbol.Y + (guiDeviceStatusSymbol.ActualHeight - guiDeviceStatusSymbol.ActualHeight / 5.5);
-                    setget2 = positionDeviceStatusSymbol.X + (guiDeviceStatusSymbol.ActualWidth - guiDeviceStatusSymbol.ActualWidth / 8);
-                    deviceTemperaturLabel.Margin = new Thickness(setget2, setget, 0, 0);
+                    offsetY = positionDeviceStatusSymbol.Y + (guiDeviceStatusSymbol.ActualHeight - guiDeviceStatusSymbol.ActualHeight / 5.5);
+                    offsetX = positionDeviceStatusSymbol.X + (guiDeviceStatusSymbol.ActualWidth - guiDeviceStatusSymbol.ActualWidth / 8);
+                    deviceTemperaturLabel.Margin = new Thickness(offsetX, offsetY, 0, 0);
 
                     // The info symbol is placed three of its own widths in from the image's right
                     // edge, 15 pixels from the top.
@@ -213,7 +213,7 @@ namespace UpsControl
                  
                 // Stored even when the height is zero, so the label margins are recomputed once
                 // the image gets a real height.
-                rowHeight = deviceStatusHeight;
+                lastDeviceStatusHeight = deviceStatusHeight;
             }
             catch
             {
@@ -321,8 +321,8 @@ namespace UpsControl
             {
                 // Modules 2 and 3 follow their predecessor to the right, leaving room for the
                 // connecting arrow between them.
-                double setget = referenceSymbolPos.X + referenceSymbol.Width;
-                storageSymbolPos.X = setget + arrowSymbol.Width;
+                double arrowX = referenceSymbolPos.X + referenceSymbol.Width;
+                storageSymbolPos.X = arrowX + arrowSymbol.Width;
                 storageSymbolPos.Y = referenceSymbolPos.Y;
 
                 // The arrow is sized and placed only for modules the device reports. Otherwise it
@@ -332,7 +332,7 @@ namespace UpsControl
                     // The arrow is half as wide as a module symbol.
                     arrowSymbol.Width = referenceSymbol.Width / 2;
                     arrowSymbol.Height = referenceSymbol.Height;
-                    arrowSymbolPos.X = setget;
+                    arrowSymbolPos.X = arrowX;
                     arrowSymbolPos.Y = referenceSymbolPos.Y;
                 }
 
@@ -373,16 +373,16 @@ namespace UpsControl
         /// Reloads only when the path differs from the cached one, which is updated through ref. A
         /// null or empty path hides the symbol and leaves its old source in place.
         /// </summary>
-        private void UpdateSymbol(dynamic storageSymbol, ref string currentPath, string newPath)
+        private void UpdateSymbol(dynamic symbol, ref string currentPath, string newPath)
         {
             if (currentPath == newPath)
                 return;
-            storageSymbol.Visibility = string.IsNullOrEmpty(newPath) ? Visibility.Hidden : Visibility.Visible;
+            symbol.Visibility = string.IsNullOrEmpty(newPath) ? Visibility.Hidden : Visibility.Visible;
 
             if (!string.IsNullOrEmpty(newPath))
             {
                 var image = new BitmapImage(new Uri(newPath, UriKind.Absolute));
-                ImageBehavior.SetAnimatedSource(storageSymbol, image);
+                ImageBehavior.SetAnimatedSource(symbol, image);
             }
 
             currentPath = newPath;   

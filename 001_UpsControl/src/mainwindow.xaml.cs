@@ -22,7 +22,7 @@ public partial class MainWindow
     private readonly Block_UpsDevices block_upsDevices;
     private readonly IpcShutdownService.Service service;
     private bool visuUpdate_isRunning = false;
-    private bool windowSize = false;
+    private bool lastAppOpenAsMaximized = false;
     private DateTime timerStartTime;
 
     /// <summary>
@@ -295,11 +295,11 @@ public partial class MainWindow
     private void UpdateCommonValues()
     {
         // Controls
-        TrennlinieFusszeile.Opacity = VisuBuffer.footerDevicename != string.Empty.ToString() ? 1 : 0;
+        TrennlinieFusszeile.Opacity = VisuBuffer.footerDevicename != string.Empty ? 1 : 0;
 
         // Reacts only to a change of the setting compared with the last tick, so the user can
         // still resize the window by hand while the setting stays the same.
-        if (windowSize != Config.appOpenAsMaximized)
+        if (lastAppOpenAsMaximized != Config.appOpenAsMaximized)
         {
             if (WindowState == WindowState.Normal)
             {
@@ -317,7 +317,7 @@ public partial class MainWindow
                 }
             }
         }
-        windowSize = Config.appOpenAsMaximized;
+        lastAppOpenAsMaximized = Config.appOpenAsMaximized;
     }
 
     private void CommunicationTimerEvent(object sender, EventArgs e)

@@ -75,7 +75,7 @@ namespace UpsControl
                 {
                     new Setter(DataGridCell.FontFamilyProperty, Config.upsFontStandard),
                     new Setter(DataGridCell.ForegroundProperty,Config.upsTextColorStandard),
-                    new Setter(DataGridCell.FontSizeProperty, (double)Config.upsFontStandardSize),
+                    new Setter(DataGridCell.FontSizeProperty, Config.upsFontStandardSize),
                     new Setter(DataGridCell.FontWeightProperty, Config.parameter_labelFontWeight)
                 }
             };
@@ -96,9 +96,7 @@ namespace UpsControl
             EreignisGrid.ItemsSource = Ereignisse;
 
             // Aktuelles Arbeitsverzeichnis abrufen
-            string localCurrentDirectory = Environment.CurrentDirectory;
-
-            filePath = System.IO.Path.Combine(localCurrentDirectory, "eventexport.csv");
+            filePath = System.IO.Path.Combine(Environment.CurrentDirectory, "eventexport.csv");
 
             // Headers are still unset here, because UpdateNewLanguage has not run; the import
             // skips the first line, whatever header it holds.
@@ -211,15 +209,15 @@ namespace UpsControl
         /// </summary>
         private void ExportButton_Click(object sender, RoutedEventArgs e)
         {
-            int Tag = 0;
+            int tag = 0;
             if (sender is Button button)
             {
-                Tag = Convert.ToInt32(button.Tag);
+                tag = Convert.ToInt32(button.Tag);
             }
 
-            if (Tag == 1)
+            if (tag == 1)
             { ExportToCsv_withFileDialog(EreignisGrid); }
-            else if (Tag == 2)
+            else if (tag == 2)
             { DeleteData(EreignisGrid); }
 
         }
