@@ -94,7 +94,7 @@ namespace UpsControl
         /// </summary>
         public static string FwDecoder(uint fw)
         {
-            double tempValue = (double)fw;
+            double tempValue = fw;
 
             if (tempValue <= 0)
             {
@@ -115,7 +115,7 @@ namespace UpsControl
             string res = string.Empty;
             UInt16 years, weeks;
 
-            hours /= (10 * 1);
+            hours /= 10;
 
             years = (UInt16)(hours / (24 * 366));
             weeks = (UInt16)((hours - (years * (24 * 366))) / (24 * 7));
@@ -157,7 +157,6 @@ namespace UpsControl
         /// </summary>
         public static void Prepare_newParametersForBackup(string kennung, uint val)
         {
-            uint deviceNum = 0;
             UpsParametersBackup foundParameter = Parameters.ToBackup.FirstOrDefault(p => p.newCmd == kennung);
 
             if (foundParameter != null)
@@ -170,14 +169,14 @@ namespace UpsControl
                 {
                     newCmd = kennung,
                     newValue = Convert.ToUInt16(val),
-                    deviceNum = deviceNum
+                    deviceNum = 0
                 });
             }
         }
 
         private static void SetBackupParameters()
         {
-            if (Parameters.FromBackup.Count < (0 + 1))
+            if (Parameters.FromBackup.Count < 1)
             {
                 return;
             }
@@ -493,11 +492,11 @@ namespace UpsControl
                     SyncLineCount(ref VisuBuffer.slaveDeviceDetailsLabel[i], ref VisuBuffer.slaveDeviceDetailsValues[i]);
 
 
-                    AppendSlaveInfo((uint)id[i], Block_UpsDevices.DEVICE_INPOWER, AppData.languageItem[Config.langaugeActive].storageVoltageText, ref VisuBuffer.slaveDeviceDetailsLabel[i], ref VisuBuffer.slaveDeviceDetailsValues[i]);
-        AppendSlaveInfo((uint)id[i], Block_UpsDevices.DEVICE_OUTPOWER, AppData.languageItem[Config.langaugeActive].storageCurrentText, ref VisuBuffer.slaveDeviceDetailsLabel[i], ref VisuBuffer.slaveDeviceDetailsValues[i]);
-        AppendSlaveInfo((uint)id[i], Block_UpsDevices.DEVICE_AMB_TEMP, AppData.languageItem[Config.langaugeActive].amb_Temp, ref VisuBuffer.slaveDeviceDetailsLabel[i], ref VisuBuffer.slaveDeviceDetailsValues[i]);
+                    AppendSlaveInfo(id[i], Block_UpsDevices.DEVICE_INPOWER, AppData.languageItem[Config.langaugeActive].storageVoltageText, ref VisuBuffer.slaveDeviceDetailsLabel[i], ref VisuBuffer.slaveDeviceDetailsValues[i]);
+        AppendSlaveInfo(id[i], Block_UpsDevices.DEVICE_OUTPOWER, AppData.languageItem[Config.langaugeActive].storageCurrentText, ref VisuBuffer.slaveDeviceDetailsLabel[i], ref VisuBuffer.slaveDeviceDetailsValues[i]);
+        AppendSlaveInfo(id[i], Block_UpsDevices.DEVICE_AMB_TEMP, AppData.languageItem[Config.langaugeActive].amb_Temp, ref VisuBuffer.slaveDeviceDetailsLabel[i], ref VisuBuffer.slaveDeviceDetailsValues[i]);
 
-        AppendSlaveInfo((uint)id[i], Block_UpsDevices.DEVICE_ENERGY, AppData.languageItem[Config.langaugeActive].energyContent, ref VisuBuffer.slaveDeviceDetailsLabel[i], ref VisuBuffer.slaveDeviceDetailsValues[i]);
+        AppendSlaveInfo(id[i], Block_UpsDevices.DEVICE_ENERGY, AppData.languageItem[Config.langaugeActive].energyContent, ref VisuBuffer.slaveDeviceDetailsLabel[i], ref VisuBuffer.slaveDeviceDetailsValues[i]);
 
 
 
@@ -538,8 +537,8 @@ namespace UpsControl
 
             if ((ReceiveFromDevice.parameter.uCharger.intVal > 0) && (ReceiveFromDevice.uCharger.intVal > 0))
             {
-                double paramU = (double)ReceiveFromDevice.parameter.uCharger.intVal;
-                double deviceU = (double)ReceiveFromDevice.uCharger.intVal;
+                double paramU = ReceiveFromDevice.parameter.uCharger.intVal;
+                double deviceU = ReceiveFromDevice.uCharger.intVal;
 
                 if (paramU > deviceU)
                 {
@@ -562,8 +561,8 @@ namespace UpsControl
 
                 if (ReceiveFromDevice.iCharger.intVal < ReceiveFromDevice.chargeCurrentSettings.intVal)
                 {
-                    double paramI = (double)ReceiveFromDevice.chargeCurrentSettings.intVal;
-                    double deviceI = (double)ReceiveFromDevice.iCharger.intVal;
+                    double paramI = ReceiveFromDevice.chargeCurrentSettings.intVal;
+                    double deviceI = ReceiveFromDevice.iCharger.intVal;
                     // A zero current setting adds nothing here, so the value stays at 84.15.
                     if (paramI > 0)
                     {

@@ -68,8 +68,6 @@ namespace UpsControl
             Array.Clear(slaveDeviceValues, 0, slaveDeviceValues.Length);
             Array.Clear(slaveDeviceDetailsLabel, 0, slaveDeviceDetailsLabel.Length);
             Array.Clear(slaveDeviceDetailsValues, 0, slaveDeviceDetailsValues.Length);
-            // switchName and its sibling arrays are declared further down; static field order does
-            // not matter for this method.
             Array.Clear(switchName, 0, switchName.Length);
             Array.Clear(switchImage, 0, switchImage.Length);
             Array.Clear(switchText, 0, switchText.Length);

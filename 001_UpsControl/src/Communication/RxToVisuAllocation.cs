@@ -21,7 +21,7 @@ namespace UpsControl.Communication
 
         public static void GetTurnOnCurrentLimit(UIElement control)
         {
-            ComboBox? box = control as ComboBox;
+            ComboBox box = control as ComboBox;
             if ((box != null) && (box.Items.Count > 0))
             {
                 if (turnOnCurrentLimit != ReceiveFromDevice.turnOnCurrentLimit.intVal)
@@ -42,7 +42,7 @@ namespace UpsControl.Communication
 
         public static void GetBufferModeThresholdVoltage(UIElement control)
         {
-            ComboBox? box = control as ComboBox;
+            ComboBox box = control as ComboBox;
             if ((box != null) && (box.Items.Count > 0))
             {
                 if (bufferModeThresholdVoltage != ReceiveFromDevice.bufferModeThresholdVoltage.intVal)
@@ -59,7 +59,7 @@ namespace UpsControl.Communication
 
         public static void GetMaxBufferTime(UIElement control)
         {
-            TextBox? box = control as TextBox;
+            TextBox box = control as TextBox;
             if (box != null)
             {
                 box.IsEnabled = VisuBuffer.maxBufferTimeEnable;
@@ -74,7 +74,7 @@ namespace UpsControl.Communication
 
         public static void GetMinBufferTime(UIElement control)
         {
-            TextBox? box = control as TextBox;
+            TextBox box = control as TextBox;
             if (box != null)
             {
                 if (box.Text != ReceiveFromDevice.minBufferTime.textVal)
@@ -86,7 +86,7 @@ namespace UpsControl.Communication
 
         public static void GetChargeCurrentSettings(UIElement control)
         {
-            ComboBox? box = control as ComboBox;
+            ComboBox box = control as ComboBox;
             if ((box != null) && (box.Items.Count > 0))
             {
                 if (chargeCurrentSettings != ReceiveFromDevice.chargeCurrentSettings.intVal)
@@ -103,7 +103,7 @@ namespace UpsControl.Communication
 
         public static void GetChargeCurrentValue(UIElement control)
         {
-            TextBox? box = control as TextBox;
+            TextBox box = control as TextBox;
             if (box != null)
             {
                 box.Text = ReceiveFromDevice.iCharger.textVal + " A";
@@ -112,7 +112,7 @@ namespace UpsControl.Communication
 
         public static void GetChargeVoltageValue(UIElement control)
         {
-            TextBox? box = control as TextBox;
+            TextBox box = control as TextBox;
             if (box != null)
             {
                 box.Text = ReceiveFromDevice.uCharger.textVal;

@@ -31,9 +31,9 @@ namespace UpsControl.Devices
         protected static bool standby = false;
         protected static int rowNmLeft = 0;
         protected static int rowNmRight = 0;
-        protected new EventMessage eventMessage = new EventMessage { eventValue = 0 };
-        protected new StatusMessage statusMessage = new StatusMessage { statusValue = 0 };
-        protected new ControlMessage controlMessage = new ControlMessage { controlValue = 0 };
+        protected EventMessage eventMessage = new EventMessage { eventValue = 0 };
+        protected StatusMessage statusMessage = new StatusMessage { statusValue = 0 };
+        protected ControlMessage controlMessage = new ControlMessage { controlValue = 0 };
         protected static BAT_UPS_Base.StatusImages statusImage;
         protected static BAT_UPS_Base.StorageImages storageImage;
         protected static BAT_UPS_Base.OverloadImages overloadImage;

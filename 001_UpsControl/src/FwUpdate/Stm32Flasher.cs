@@ -20,7 +20,7 @@ namespace UpsControl.FwUpdate
 
         [UnmanagedFunctionPointer(CallingConvention.StdCall)]
         public delegate void DelegateFunctionText(string flashStatusText);
-        public static event DelegateFunctionText? FlashLoaderStatusText;
+        public static event DelegateFunctionText FlashLoaderStatusText;
 
         public string flashFilePath = string.Empty;
 
@@ -76,8 +76,7 @@ namespace UpsControl.FwUpdate
             if (comPortText.StartsWith("COM"))
             {
                 string numberPart = comPortText.Substring("COM".Length);
-                int comPortNumber;
-                if (int.TryParse(numberPart, out comPortNumber))
+                if (int.TryParse(numberPart, out int comPortNumber))
                 {
                     return comPortNumber;
                 }
@@ -121,10 +120,7 @@ namespace UpsControl.FwUpdate
                 try
                 {
                     // The blocking native flash runs off the UI thread.
-                    bool flashOk = await Task.Run(async () =>
-                    {
-                        return Flash_blockDevice(flashFilePath, (UInt32)portNumber);
-                    });
+                    bool flashOk = await Task.Run(() => Flash_blockDevice(flashFilePath, (UInt32)portNumber));
 
                     if (flashOk == true)
                     {
