@@ -1,5 +1,5 @@
 #!/usr/bin/env bash
-# Runs 002_Communication/example against the UPS stand-in over a socat pty pair, then stops both.
+# Runs Communication/example against the UPS stand-in over a socat pty pair, then stops both.
 # Arguments go to the stand-in, e.g. --id 1 --sub 101,102.
 set -euo pipefail
 cd "$(dirname "$0")/../.."
@@ -8,7 +8,7 @@ dir=$(mktemp -d)
 pids=""
 trap 'kill $pids 2>/dev/null; rm -rf "$dir"' EXIT
 dotnet build -v q -nologo stubs/UpsDevice/UpsDevice.csproj -o "$dir/device" >/dev/null
-dotnet build -v q -nologo 002_Communication/example/Example.csproj -o "$dir/example" >/dev/null
+dotnet build -v q -nologo Communication/example/Example.csproj -o "$dir/example" >/dev/null
 
 socat -d -d pty,raw,echo=0,link="$dir/ups" pty,raw,echo=0,link="$dir/app" 2>"$dir/socat.log" &
 pids=$!
