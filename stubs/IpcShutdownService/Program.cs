@@ -1,5 +1,5 @@
 // Stand-in for the IpcShutdownService helper program, which is not in the repository. UpsControl's
-// IpcShutdownService.Service (001_UpsControl/src/IpcShutdownService/Service.cs) asks it for two
+// IpcShutdownService.Service (UpsControl/src/IpcShutdownService/Service.cs) asks it for two
 // plain-text versions on http://localhost:8080/: GET /DotNetVersion answers the framework this
 // program runs on, GET /IpcShutdownServiceVersion the version of this assembly. It does no shutdown.
 using System;
